@@ -1,0 +1,9 @@
+/*
+ * Empty MonoBehaviour base for native ad components; declares no members.
+ */
+using UnityEngine;
+
+public abstract class AbstractNativeAd : MonoBehaviour
+{
+
+}

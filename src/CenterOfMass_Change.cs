@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CenterOfMass_Change : MonoBehaviour
+{
+	public Transform mCenterObj;
+
+	void Awake()
+	{
+		this.rigidbody.centerOfMass = this.transform.position - mCenterObj.position;
+	}
+}

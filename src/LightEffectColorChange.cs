@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class LightEffectColorChange : tk2dLocalizer
+{
+	[SerializeField]
+	private Color JapaneseColor;
+
+	[SerializeField]
+	private Color EnglishColor;
+
+	protected override void Localize(bool isEnglish)
+    {
+      
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class StageEdit_ObjButton : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
