@@ -171,6 +171,7 @@ public class Challenge_Result : MonoBehaviour
                 totalAddPoint += _addValue1;
 
 				pointLabelTextQueue.Enqueue (m_ClearPointGet);
+				CheckBallRelease (Scene_Challenge.GetSelectChallengeNo () + 1);
 			}
 			int _playCnt = Challenge_Data.GetPlayCount ();
 			Debug.Log ("PLAYCOUNT_" + _playCnt);

@@ -1230,7 +1230,7 @@ public class Scene_Challenge:StateBaseClass {
 	}
 
 	//・コールバック
-	void Return()
+	void RestartSendRank()
 	{
 		StartCoroutine(_RestartSendRank());
 	}
@@ -1240,6 +1240,7 @@ public class Scene_Challenge:StateBaseClass {
 		{//送信終わってないならダイアログの破棄も待ってから再送信
 			yield return null;
 		}
+		SingletonCustom<NiftyNetwork>.Instance.CallSendRank(StageEditDataManager.GetUserName(), StageEditDataManager.GetNationalFlag(), new DateTime(0).AddSeconds(m_StopWatch.Elapsed.TotalSeconds).ToString("mm:ss.ff"), GetSelectBallName(), false, CallbackSendRank);
 	}
 	//=========================================================
 	//エディットステージアップロード　エディットステージページから移動
