@@ -726,6 +726,9 @@ public class Scene_Challenge:StateBaseClass {
 		}
 
 		mPauseObject.gameObject.SetActive(true);
+		//ゲームを止める(Resumeで再開)
+		SetPauseFlg(PAUSE_LEVEL.GAME);
+		m_StopWatch.Stop();
 	}
 	public void Resume()
 	{
