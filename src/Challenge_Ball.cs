@@ -21,11 +21,12 @@ public class Challenge_Ball : MonoBehaviour
 			{
 				mVelocity = rigidbody2D.velocity;
 				mAngularVelocity = rigidbody2D.angularVelocity;
-				rigidbody2D.velocity = Vector2.zero;
-				rigidbody2D.angularVelocity = 0;
-				rigidbody2D.isKinematic = true;
 				mPauseFlg = true;
 			}
+			//止めている間に放されても止めたまま
+			rigidbody2D.velocity = Vector2.zero;
+			rigidbody2D.angularVelocity = 0;
+			rigidbody2D.isKinematic = true;
 		}
 		else
 		{

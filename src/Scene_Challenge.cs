@@ -530,6 +530,7 @@ public class Scene_Challenge:StateBaseClass {
 		{
 			m_StopWatch.Start();
 			mGiveUpButton.SetActive(true);
+			SetPauseFlg(PAUSE_LEVEL.NONE);
 		}
 		if (StageEditDataManager.GetEditModeType() == StageEditDataManager.EDHIT_MODE.TEST)
 		{
