@@ -1,0 +1,5 @@
+/// <summary>
+/// 往復し続けるギミック
+/// </summary>
+public class PingPongEventObject : StageEventBase {
+}
