@@ -256,7 +256,7 @@ public class Scene_EditMode : MonoBehaviour {
 
     void FullRecoveryHeart() {
         //ハートゲージを満タンにする
-        this.mHeartListManager.AddHeart(StageEditDataManager.CHALLENGE_HEART_MAX,effect: true);
+        this.mHeartListManager.AddHeart(StageEditDataManager.CHALLENGE_HEART_MAX,_production: true);
     }
 
     void VideoAdAddHeartNo() {
