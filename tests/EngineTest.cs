@@ -16,6 +16,7 @@ public abstract class EngineTest : IDisposable
 		Host.Echo = false;
 		Host.Rethrow = true;
 		Host.Reset();
+		NCMB.NCMBStore.Reset();	// a fresh backend too
 	}
 
 	/// <summary>Ends this run and starts another on the same save folder, as a restart of the app.</summary>
