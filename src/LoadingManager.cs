@@ -71,8 +71,14 @@ public class LoadingManager : StateBaseClass
 		}
 		if( mChangeScene ){
 			SingletonCustom<SceneManager>.Instance.DestroyScene();
-			SingletonCustom<SceneManager>.Instance.LoadScene();
+			// 破棄はフレームの終わりなので、読み込みは次のフレームで（同じシーンの作り直しでシングルトンが残らないように）
+			SetState( StateLoadScene, StateLoading, true );
 		}
+	}
+
+	private void StateLoadScene()
+	{
+		SingletonCustom<SceneManager>.Instance.LoadScene();
 	}
 
 	private void StateLoading()
