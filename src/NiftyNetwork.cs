@@ -370,6 +370,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 		myStageData.Init();
 
 		otherStageData.Init();//別の人が作ったステージのデータ
+		returnServer.Init();//サーバ情報（CallServer前のランキング取得用）
 
 		clockTime = new System.DateTime();
 		startHealTime = new System.DateTime();
