@@ -2792,6 +2792,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 									returnServer.success = false;
 									callbackServer(returnServer);
 								}
+								accessFlg = false;
+								accessDialog.Hide();
 							}
 							else {
 								if(autoHide)

@@ -343,6 +343,13 @@ public class NiftyNetworkTests : EngineTest
 		SendRank("me", "00:05.00");
 		Assert.Equal(-1, Server().yesterdayRankNum);
 		At(2024, 6, 1, 8);
+		bool? ok = null;
+		mNet.CallServer(true, v => ok = v.success);
+		Host.Tick();
+		NCMBStore.Down = true;	// down after the server data was read: the rank count fails
+		Assert.True(Host.RunUntil(() => ok != null, 60));
+		Assert.Equal((false, false), (ok.Value, mNet.GetAccessFlg()));
+		NCMBStore.Down = false;	// so the retry goes through
 		Assert.Equal(2, Server().yesterdayRankNum);
 		mNet.SetRewardFlg();
 		Assert.Equal(-1, Server().yesterdayRankNum);
