@@ -174,6 +174,8 @@ public class NiftyNetworkTests : EngineTest
 		On("me");
 		Choose(a);
 		EndGame(1, true, true);	// A: clear rate 100, my favourite
+		On("me");	// the favourites list is kept across runs
+		Assert.Equal(1, mNet.GetRecommendNum());
 
 		Assert.Equal(a, Find(NiftyNetwork.FIND_MODE.EASY).stageId);
 		Assert.Equal(b, Find(NiftyNetwork.FIND_MODE.HARD).stageId);
