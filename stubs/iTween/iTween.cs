@@ -29,7 +29,7 @@ public class iTween : MonoBehaviour
 
 	[NonSerialized] Kind mKind;
 	[NonSerialized] Hashtable mArgs;
-	[NonSerialized] bool mReady, mStarted, mFrom;
+	[NonSerialized] bool mReady, mRunning;
 	[NonSerialized] float mDelay, mTime, mElapsed;
 	[NonSerialized] float[] mStart, mEnd;	// x, y, z (or r, g, b, a; or the value)
 
@@ -63,7 +63,6 @@ public class iTween : MonoBehaviour
 		var t = target.AddComponent<iTween>();
 		t.mKind = kind;
 		t.mArgs = args;
-		t.mFrom = from;
 		t.mDelay = Float("delay", args, 0);
 		t.mTime = Float("time", args, 1);
 		t.mReady = true;
@@ -73,7 +72,7 @@ public class iTween : MonoBehaviour
 			t.mEnd = t.Get();
 			t.mStart = t.Target(t.mEnd);
 			t.Set(t.mStart);
-			t.mStarted = true;
+			t.mRunning = true;
 		}
 	}
 
@@ -93,11 +92,11 @@ public class iTween : MonoBehaviour
 			if (mDelay > 0) return;
 			dt = -mDelay;
 		}
-		if (!mStarted)
+		if (!mRunning)
 		{
 			mStart = mKind == Kind.Value ? new[] { Float("from", mArgs, 0) } : Get();
 			mEnd = mKind == Kind.Value ? new[] { Float("to", mArgs, 0) } : Target(mStart);
-			mStarted = true;
+			mRunning = true;
 		}
 		mElapsed += dt;
 		float t = mTime <= 0 ? 1 : Mathf.Clamp01(mElapsed / mTime);
