@@ -1,0 +1,227 @@
+// Area H: the edit-mode hub, my stage slots, the stage editor, test play and upload, the gimmicks.
+// The screens are built as their prefabs hold them and entered through SceneManager.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static MainScene;
+
+public class AreaH_EditModeTests : EngineTest
+{
+	const float G = 64;	// StageEdit_Stage.GRID_SIZE
+	static readonly Vector3 GRID = new Vector3(-160, 250, 0);	// cell (0,0) of the editor
+
+	static T Get<T>(object o, string field)
+	{
+		for (var t = o.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null) return (T)f.GetValue(o);
+		}
+		throw new System.MissingFieldException(field);
+	}
+
+	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
+	static Tk2dDialogManager Dialog => SingletonCustom<Tk2dDialogManager>.Instance;
+	static string DialogText => Get<TextMesh>(Dialog, "mMessage").text;
+	static string Text(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
+
+	static void Enter(SceneManager.SCENE_TYPE scene)
+	{
+		Scenes.NextScene(scene);
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg() && Scenes.CheckNowScene(scene)));
+		Host.Tick();
+	}
+
+	static void Start()
+	{
+		MainScene.Build();
+		Host.Tick();
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg() && !SingletonCustom<NiftyNetwork>.Instance.GetAccessFlg()));
+	}
+
+	// a finger on a world position (the main camera shows one unit per pixel around the origin)
+	static void Touch(Vector3 world)
+	{
+		Host.SetTouch(new Vector2(Screen.width / 2f + world.x, Screen.height / 2f + world.y));
+		Host.Tick();
+	}
+	static void Release() { Host.ReleaseTouch(); Host.Tick(); }
+	static Vector3 Cell(int h, int v) => GRID + new Vector3(G * h, -G * v, 0);
+
+	/// <summary>A piece prefab: the hit area on the root, a body that turns, the overlap frame, play objects.</summary>
+	static StageEdit_Obj Piece(string name, Vector2 size, Vector2 expand, params GameObject[] play)
+	{
+		var root = Host.Asset(name);
+		var hit = root.AddComponent<BoxCollider2D>();
+		hit.size = size * G;
+		hit.offset = new Vector2((size.x - 1) * G / 2, -(size.y - 1) * G / 2);
+		var obj = root.AddComponent<StageEdit_Obj>();
+		var body = Child(root.transform, "Body");
+		Set(obj, "mSize", size);
+		Set(obj, "mExpandSize", expand);
+		Set(obj, "mHitArea", hit);
+		Set(obj, "mBody", body.transform);
+		Set(obj, "mOverlapFrame", Child(root.transform, "OverlapFrame", false));
+		Set(obj, "mColorSprite", new[] { body.AddComponent<tk2dSprite>() });
+		foreach (var p in play) p.transform.parent = body.transform;
+		Set(obj, "mObj", play);
+		return obj;
+	}
+
+	/// <summary>Pieces 0 ball, 1 goal switch, 2 a 3x1 bar that grows along its length, 3 a block.</summary>
+	static StageEdit_Obj[] EditPieces() => new[]
+	{
+		Piece("Ball", Vector2.one, Vector2.zero),
+		Piece("GoalSwitch", Vector2.one, Vector2.zero),
+		Piece("Bar", new Vector2(3, 1), new Vector2(1, 0)),
+		Piece("Block", Vector2.one, Vector2.zero),
+	};
+
+	static StageEdit_ObjList ObjList(Transform parent, StageEdit_Obj[] edit, StageEdit_Obj[] play = null)
+	{
+		var list = Add<StageEdit_ObjList>(parent, "ObjList");
+		Set(list, "mEditStageObjPref", edit);
+		Set(list, "mStageObjPref", play ?? edit);
+		return list;
+	}
+
+	/// <summary>"Scene_StageEdit": the grid, its select frame, the background and the palette.</summary>
+	static void RegisterEditor()
+	{
+		var root = Host.Asset("Scene_StageEdit");
+		var r = root.transform;
+		var stage = root.AddComponent<StageEdit_Stage>();
+		var pieces = EditPieces();
+		Set(stage, "mObjList", ObjList(r, pieces));
+		Set(stage, "mGridAnchor", Child(r, "Grid").transform);
+		stage.transform.Find("Grid").localPosition = GRID;
+		var frame = Add<StageEdit_SelectFrame>(r, "SelectFrame");
+		frame.gameObject.AddComponent<tk2dSlicedSprite>();
+		Set(frame, "mFrame", frame.gameObject.AddComponent<tk2dSlicedController>());
+		Set(stage, "mSelectFrame", frame);
+		Set(stage, "mBackGroud", Sprite(r, "BackGround"));
+
+		var manager = Add<StageEdit_ObjManager>(r, "ObjManager");
+		var buttons = new StageEdit_ObjButton[pieces.Length];
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			buttons[i] = Add<StageEdit_ObjButton>(manager.transform, "Button" + i);
+			buttons[i].transform.localPosition = Palette(i);
+			buttons[i].gameObject.AddComponent<BoxCollider2D>().size = new Vector2(G, G);
+		}
+		Set(manager, "mStage", stage);
+		Set(manager, "mObjButton", buttons);
+		Set(manager, "mSelectFrame", Child(manager.transform, "Frame"));
+		Host.Register("Scene_StageEdit", root);
+	}
+	static Vector3 Palette(int i) => new Vector3(-200 + 80 * i, -450, 0);
+
+	static StageEdit_Stage Editor => Object.FindObjectOfType<StageEdit_Stage>();
+	static void Click(string message) { Editor.SendMessage(message); Host.Tick(); }
+	static StageEdit_Obj[] Placed => Editor.transform.Find("Grid").GetComponentsInChildren<StageEdit_Obj>();
+
+	// drag piece _no out of the palette onto a cell
+	static void Slide(int no, int h, int v)
+	{
+		Touch(Palette(no));
+		Touch(Cell(h, v));
+		Touch(Cell(h, v));
+		Release();
+	}
+
+	static void Drag(int h0, int v0, int h1, int v1)
+	{
+		Touch(Cell(h0, v0));
+		Touch(Cell(h1, v1));
+		Release();
+	}
+
+	static void OpenEditor(int slot, string stageText = null)
+	{
+		Start();
+		RegisterEditor();
+		if (stageText != null) StageEditDataManager.SetEditStageDataBackUp(slot, stageText);
+		StageEditDataManager.SetEditStageNo(slot);
+		Enter(SceneManager.SCENE_TYPE.STAGE_EDIT);
+	}
+
+	[Fact]
+	public void StageEditor_PlaceMoveTurnGrowDeleteThenTestPlay()
+	{
+		OpenEditor(0);
+		// an empty slot starts as the default stage: the ball and the goal switch
+		Assert.Equal(2, Placed.Length);
+
+		Slide(2, 0, 3);		// place a bar over (0..2, 3)
+		Drag(1, 3, 2, 2);	// take it by its middle: it now starts at (1, 2)
+		Click("ClickRotation");	// upright: (1, 2..4)
+		Click("ClickExpand");	// one longer: (1, 2..5)
+		var bar = Placed[2];
+		Assert.Equal(new Vector2(1, 4), bar.GetSize(false));
+		Assert.Equal(Cell(1, 2), bar.transform.position);
+
+		Slide(2, 3, 7);		// another bar, then delete it
+		Assert.Equal(4, Placed.Length);
+		Click("ClickDelete");
+		Touch(Cell(4, 7));
+		Release();
+		Click("ClickDelete");
+		Host.Tick();
+		Assert.Equal(3, Placed.Length);
+
+		Click("ClickTestPlay");
+		Assert.Equal(StageEditDataManager.EDHIT_MODE.TEST, StageEditDataManager.GetEditModeType());
+		Assert.Equal("0,2/1,1,0,0,0/4,4,1,0,0/1,2,2,1,1", StageEditDataManager.GetEditStageData());
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg()));
+		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.CHALLENGE));
+		// nothing is saved to the slot until the player saves or uploads
+		Assert.Equal(string.Empty, StageEditDataManager.GetEditStageDataBackUp(0));
+	}
+
+	[Fact]
+	public void StageEditor_RefusesNoGoal_TooManyPieces_SecondBall()
+	{
+		// the ball and 30 blocks, no goal switch
+		var text = "0,2/0,0,0,0,0";
+		for (int i = 1; i <= 30; i++) text += "/" + (i % 6) + "," + (i / 6) + ",3,0,0";
+		OpenEditor(0, text);
+
+		Click("ClickTestPlay");
+		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.BALL_AND_SWITCH), DialogText);
+		Dialog.ClickButton(0);
+		Host.Run(0.1f);
+
+		Slide(1, 1, 7);		// the switch makes 32 pieces
+		Click("ClickTestPlay");
+		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.OBJECT_NUM_OVER), DialogText);
+		Dialog.ClickButton(0);
+		Host.Run(0.1f);
+
+		Slide(0, 3, 7);		// a second ball is refused
+		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.BALL_ONLY_ONE), DialogText);
+		Assert.Equal(32, Placed.Length);
+		Host.Run(3);
+		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.STAGE_EDIT));
+	}
+
+	[Fact]
+	public void StageEditor_ChangesToAnUploadedStageAskBeforeOverwriting()
+	{
+		StageEditDataManager.SetSameUploadStage(2, true);
+		OpenEditor(2, StageEditDataManager.DEF_EDIT_STAGE);
+		Drag(4, 4, 5, 6);	// move the goal switch
+		Click("ClickReturn");
+		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.CHECK_STAGE_OVERWRITE), DialogText);
+		Dialog.ClickButton(1);	// no: stay and keep the slot
+		Host.Run(0.1f);
+		Assert.Equal(StageEditDataManager.DEF_EDIT_STAGE, StageEditDataManager.GetEditStageDataBackUp(2));
+		Assert.True(StageEditDataManager.IsSameUploadStage(2));
+
+		Click("ClickReturn");
+		Dialog.ClickButton(0);
+		Assert.True(Host.RunUntil(() => Scenes.CheckNowScene(SceneManager.SCENE_TYPE.EDIT_SELECT)));
+		Assert.Equal("0,2/1,1,0,0,0/5,6,1,0,0", StageEditDataManager.GetEditStageDataBackUp(2));
+		Assert.False(StageEditDataManager.IsSameUploadStage(2));
+	}
+}
