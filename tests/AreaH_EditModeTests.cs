@@ -118,6 +118,7 @@ public class AreaH_EditModeTests : EngineTest
 	static Vector3 Palette(int i) => new Vector3(-200 + 80 * i, -450, 0);
 
 	static StageEdit_Stage Editor => Object.FindObjectOfType<StageEdit_Stage>();
+	static void Close() { Dialog.ClickButton(0); Host.Run(0.1f); }
 	static void Click(string message) { Editor.SendMessage(message); Host.Tick(); }
 	static StageEdit_Obj[] Placed => Editor.transform.Find("Grid").GetComponentsInChildren<StageEdit_Obj>();
 
@@ -223,5 +224,55 @@ public class AreaH_EditModeTests : EngineTest
 		Assert.True(Host.RunUntil(() => Scenes.CheckNowScene(SceneManager.SCENE_TYPE.EDIT_SELECT)));
 		Assert.Equal("0,2/1,1,0,0,0/5,6,1,0,0", StageEditDataManager.GetEditStageDataBackUp(2));
 		Assert.False(StageEditDataManager.IsSameUploadStage(2));
+	}
+
+	/// <summary>The upload pop-ups (name edit, complete) as the challenge scene holds them.</summary>
+	static UploadDialogManager UploadDialog(Transform parent)
+	{
+		var upload = Add<UploadDialogManager>(parent, "UploadDialog");
+		var t = upload.transform;
+		var inputs = new[] { Add<InputField>(t, "NameInput"), Add<InputField>(t, "IdInput") };
+		foreach (var input in inputs) input.textComponent = Add<Text>(input.transform, "Text");
+		Set(upload, "mInputField", inputs);
+		Set(upload, "mStageDataInput", inputs.Select(i => i.textComponent).ToArray());
+		Set(upload, "mStageName", Add<TextMesh>(t, "StageName"));
+		Set(upload, "mStageId", Add<TextMesh>(t, "StageId"));
+		Set(upload, "mTouchBlock", Child(t, "TouchBlock", false));
+		Set(upload, "mTouchGuard", Child(t, "TouchGuard", false));
+		foreach (var d in new[] { "mNameEditDialog", "mCompleteDialog" })
+		{
+			var dialog = Child(t, d, false);
+			dialog.AddComponent<tk2dSlicedSprite>();
+			Set(upload, d, dialog.AddComponent<tk2dSlicedController>());
+		}
+		Set(upload, "mDialogTextNameEdit", new[] { Add<TextMesh>(t, "NameEditText") });
+		Set(upload, "mDialogTextComplete", new[] { Add<TextMesh>(t, "CompleteText") });
+		return upload;
+	}
+
+	[Fact]
+	public void UploadNameDialog_RefusesEmptyAndBlankNames()
+	{
+		Start();
+		var upload = UploadDialog(null);
+		string named = null;
+		upload.OpenDialog("Old name", n => named = n, UploadDialogManager.DIALOG_TYPE.NAME_EDIT);
+		var typed = upload.transform.Find("NameInput/Text").GetComponent<Text>();
+		foreach (var (name, refusal) in new[] { ("", TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_CHARACTER), (" \u3000 ", TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_NONBLANK_CHARACTER) })
+		{
+			typed.text = name;
+			Host.Tick();
+			upload.SendMessage("ClickYesButton");
+			Assert.Equal(Text(refusal), DialogText);
+			Close();
+			Host.Run(1);
+			Assert.True(upload.IsShow());
+		}
+		typed.text = "My stage";
+		Host.Tick();
+		upload.SendMessage("ClickYesButton");
+		Host.Run(1);
+		Assert.False(upload.IsShow());
+		Assert.Equal("My stage", named);
 	}
 }
