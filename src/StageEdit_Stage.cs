@@ -52,12 +52,13 @@ public class StageEdit_Stage : MonoBehaviour {
 	}
 
 	void Start(){
-		// テストプレイから戻ったら編集中のステージ、それ以外は枠に保存したステージ
-		string data;
+		// テストプレイからはBGMを戻す
 		if( SingletonCustom<SceneManager>.Instance.CheckPrevScene( SceneManager.SCENE_TYPE.CHALLENGE ) ){
 			SingletonCustom<AudioManager>.Instance.BgmStop();
 			SingletonCustom<AudioManager>.Instance.BgmPlay( AudioManager.BGM_INDEX.MENU, true, 0.0f );
 		}
+		// テストプレイから戻ったら編集中のステージ、それ以外は枠に保存したステージ
+		string data;
 		if( SingletonCustom<SceneManager>.Instance.CheckPrevScene( SceneManager.SCENE_TYPE.CHALLENGE ) && mStageEditFlg ){
 			data = StageEditDataManager.GetEditStageData();
 		}
