@@ -37,7 +37,7 @@ public class AreaH_EditModeTests : EngineTest
 	{
 		MainScene.Build();
 		Host.Tick();
-		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg() && !SingletonCustom<NiftyNetwork>.Instance.GetAccessFlg()));
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg() && !Net.GetAccessFlg()));
 	}
 
 	// a finger on a world position (the main camera shows one unit per pixel around the origin)
@@ -224,6 +224,147 @@ public class AreaH_EditModeTests : EngineTest
 		Assert.True(Host.RunUntil(() => Scenes.CheckNowScene(SceneManager.SCENE_TYPE.EDIT_SELECT)));
 		Assert.Equal("0,2/1,1,0,0,0/5,6,1,0,0", StageEditDataManager.GetEditStageDataBackUp(2));
 		Assert.False(StageEditDataManager.IsSameUploadStage(2));
+	}
+
+	/// <summary>"Scene_EditSelect": four slots of a page, the page arrows and number.</summary>
+	static void RegisterSelect()
+	{
+		var root = Host.Asset("Scene_EditSelect");
+		var r = root.transform;
+		var select = root.AddComponent<Scene_EditSelect>();
+		var slots = new EditSelect_Stage[4];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			var slot = slots[i] = Add<EditSelect_Stage>(r, "Stage" + i);
+			var t = slot.transform;
+			var input = Add<InputField>(t, "Input");
+			input.textComponent = Add<Text>(input.transform, "Text");
+			Set(slot, "mStageNameInput", input.textComponent);
+			Set(slot, "mInputField", input);
+			foreach (var f in new[] { "mStageName", "mPlayNum", "mClearNum", "mClearRate", "mRecommend" }) Set(slot, f, Add<TextMesh>(t, f));
+			Set(slot, "mText", new[] { Add<TextMesh>(t, "Label") });
+			Set(slot, "mStar", Child(t, "Star"));
+			Set(slot, "mCreateAnchor", Add<EditObj_Stage>(t, "Anchor"));
+			Set(slot, "mBackGroud", Sprite(t, "BackGround"));
+			Set(slot, "mCreateText", Child(t, "CreateText"));
+			Set(slot, "mUnlockEffect", Add<ParticleSystem>(t, "UnlockEffect"));
+			var lockObj = Add<EditSelect_Lock>(t, "Lock");
+			Set(lockObj, "mText", Add<TextMesh>(lockObj.transform, "Text"));
+			Set(lockObj, "mLock", Sprite(lockObj.transform, "Key"));
+			Set(slot, "mUnlockAnchor", lockObj);
+		}
+		Set(select, "mStage", slots);
+		Set(select, "mStageObjPref", ObjList(r, EditPieces()));
+		Set(select, "mPrevButton", Child(r, "Prev"));
+		Set(select, "mNextButton", Child(r, "Next"));
+		Set(select, "mPageText", Add<TextMesh>(r, "Page"));
+		Host.Register("Scene_EditSelect", root);
+	}
+
+	static NiftyNetwork Net => SingletonCustom<NiftyNetwork>.Instance;
+	static void WaitServer() { Assert.True(Host.RunUntil(() => !Net.GetAccessFlg())); Host.Tick(); }
+	static EditSelect_Stage[] Slots => Object.FindObjectsOfType<EditSelect_Stage>().OrderBy(s => s.name).ToArray();
+	static string Count(int n) => n + TextData.GetGameText(TextData.GAME_TEXT_TYPE.COUNT);
+
+	// uploads slot _no of my stages as the test play does, then sets its play record on the server
+	static string Upload(int no, string name, string stage, long playNum, long clearNum, long recommend)
+	{
+		Net.myStageData.stageList[no].stageData = stage;
+		Net.myStageData.stageList[no].stageName = name;
+		Net.CallSendMyStageData(no);
+		WaitServer();
+		var id = Net.myStageData.stageList[no].stageId;
+		var query = new NCMB.NCMBQuery<NCMB.NCMBObject>("StageList");
+		query.WhereEqualTo(NiftyNetwork.FIELD_STAGE_ID, id);
+		query.FindAsync((rows, e) =>
+		{
+			rows[0][NiftyNetwork.FIELD_PLAY_NUM] = playNum;
+			rows[0][NiftyNetwork.FIELD_CLEAR_NUM] = clearNum;
+			rows[0][NiftyNetwork.FIELD_RECOMMEND] = recommend;
+			rows[0].SaveAsync(_ => { });
+		});
+		Host.Run(0.2f);
+		return id;
+	}
+
+	[Fact]
+	public void MyStageSlots_PagesThumbnailsStatsRenamePick()
+	{
+		Start();
+		RegisterSelect();
+		RegisterEditor();
+		for (int i = 0; i < StageEditDataManager.EDIT_STAGE_LOCK_NO; i++) StageEditDataManager.UnlockEditStage(i, true);
+		const string stage = "2,2/1,1,0,0,0/4,4,1,0,0/0,6,2,0,0";
+		StageEditDataManager.SetEditStageNameBackUp(1, "Mine");
+		StageEditDataManager.SetEditStageDataBackUp(1, stage);
+		StageEditDataManager.SetSameUploadStage(1, true);
+		Upload(1, "Mine", stage, 8, 2, 3);
+
+		Enter(SceneManager.SCENE_TYPE.EDIT_SELECT);
+		WaitServer();
+		var slots = Slots;
+		Assert.Equal("1/" + StageEditDataManager.EDIT_STAGE_PAGE_NUM, Object.FindObjectOfType<Scene_EditSelect>().transform.Find("Page").GetComponent<TextMesh>().text);
+		// the empty slot offers "create"; slot 1 shows its stage in small, its name and its record
+		Assert.Empty(slots[0].GetComponentsInChildren<StageEdit_Obj>());
+		Assert.True(slots[0].transform.Find("CreateText").gameObject.activeSelf);
+		Assert.Equal(3, slots[1].GetComponentsInChildren<StageEdit_Obj>().Length);
+		Assert.Equal("Mine", slots[1].GetStageName());
+		Assert.Equal(Count(8), Get<TextMesh>(slots[1], "mPlayNum").text);
+		Assert.Equal(Count(2), Get<TextMesh>(slots[1], "mClearNum").text);
+		Assert.Equal("25.00％", Get<TextMesh>(slots[1], "mClearRate").text);
+		Assert.Equal("3", Get<TextMesh>(slots[1], "mRecommend").text);
+		Assert.True(Get<GameObject>(slots[1], "mStar").activeSelf);
+
+		// a new name is kept and the record goes: the stage must be uploaded again
+		Get<Text>(slots[1], "mStageNameInput").text = "Renamed";
+		Host.Tick();
+		Assert.Equal("Renamed", StageEditDataManager.GetEditStageNameBackUp(1));
+		Assert.False(StageEditDataManager.IsSameUploadStage(1));
+		Assert.Equal(Count(0), Get<TextMesh>(slots[1], "mPlayNum").text);
+
+		// the next page holds slots 4..7, still locked
+		Object.FindObjectOfType<Scene_EditSelect>().SendMessage("ClickNext");
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg()));
+		Host.Tick();
+		Assert.Equal(1, StageEditDataManager.GetEditPageNo());
+		Assert.All(Slots, s => Assert.True(s.transform.Find("Lock").gameObject.activeSelf));
+		Object.FindObjectOfType<Scene_EditSelect>().SendMessage("ClickPrev");
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg()));
+		Host.Tick();
+
+		// pick slot 1: the editor opens on its stage
+		Slots[1].ClickFrame();
+		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg()));
+		Host.Tick();
+		Assert.Equal(1, StageEditDataManager.GetEditStageNo());
+		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.STAGE_EDIT));
+		Assert.Equal(3, Placed.Length);
+	}
+
+	[Fact]
+	public void MyStageSlots_UnlockWithPoints_RefusedWhenShort()
+	{
+		Start();
+		RegisterSelect();
+		GameSaveData.SetGamePoint(1500);
+		StageEditDataManager.SetEditPageNo(1);
+		Enter(SceneManager.SCENE_TYPE.EDIT_SELECT);
+		WaitServer();
+
+		Slots[0].ClickFrame();
+		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.CHECK_UNLOCK_FRAME), DialogText);
+		Dialog.ClickButton(0);
+		Host.Run(1);
+		Assert.Equal(500, GameSaveData.GetGamePoint());
+		Assert.True(StageEditDataManager.IsUnlockEditStage(4));
+		Assert.False(Slots[0].transform.Find("Lock").gameObject.activeSelf);
+
+		Slots[1].ClickFrame();
+		Assert.StartsWith(Text(TextData.DIALOG_TEXT_TYPE.POINT_SHORTAGE), DialogText);
+		Dialog.ClickButton(1);
+		Host.Run(1);
+		Assert.Equal(500, GameSaveData.GetGamePoint());
+		Assert.False(StageEditDataManager.IsUnlockEditStage(5));
 	}
 
 	/// <summary>The upload pop-ups (name edit, complete) as the challenge scene holds them.</summary>
