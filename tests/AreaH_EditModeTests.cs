@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static MainScene;
 
-public class AreaH_EditModeTests : EngineTest
+public partial class AreaH_EditModeTests : EngineTest
 {
 	const float G = 64;	// StageEdit_Stage.GRID_SIZE
 	static readonly Vector3 GRID = new Vector3(-160, 250, 0);	// cell (0,0) of the editor
