@@ -401,7 +401,7 @@ public class Scene_BallRelease : MonoBehaviour
 	/// <returns>null</returns>
 	private IEnumerator BallBuyCheckDialogOpen()
 	{
-		if (iTweenAnimationFlg) { yield return null; }
+		if (iTweenAnimationFlg) { yield break; }
 
 		m_BallBuyCheckDialog.SetActive(true);
 		m_TouchBlockObject.SetActive(true);
@@ -420,7 +420,7 @@ public class Scene_BallRelease : MonoBehaviour
 	/// <returns>null</returns>
 	private IEnumerator BallBuyCheckDialogClose(bool _buy)
 	{
-		if (iTweenAnimationFlg) { yield return null; }
+		if (iTweenAnimationFlg) { yield break; }
 
 		iTweenAnimationFlg = true;
 

@@ -89,7 +89,7 @@ public class Scene_Ranking : MonoBehaviour
 
 	public void ClickPrivacyPolicyButton()
 	{
-		if( Define.GetLanguage() == Define.LANGUAGE.JAPANESE ){
+		if( Define.GetLanguage() == Define.Language.Japanese ){
 			Application.OpenURL( "https://mb.api.cloud.nifty.com/2013-09-01/applications/YOUR_APPLICATION_ID/publicFiles/agreement_all.html" );
 		}else{
 			Application.OpenURL( "https://mb.api.cloud.nifty.com/2013-09-01/applications/YOUR_APPLICATION_ID/publicFiles/agreement_all.html" );
