@@ -24,9 +24,9 @@ public class InfiniteScroll : UIBehaviour
 	[System.Serializable]
 	public class OnItemChangeEvent : UnityEvent<int, GameObject> { }
 
-	[SerializeField] private RectTransform itemBase;
+	[SerializeField] private RectTransform itemBase = null;
 	[SerializeField] private int instantiateItemCount = 9;
-	[SerializeField] private Direction direction;
+	[SerializeField] private Direction direction = Direction.Vertical;
 
 	public OnItemChangeEvent onUpdateItem = new OnItemChangeEvent();
 

@@ -322,8 +322,10 @@ namespace UnityEngine
 			var type = v.GetType();
 			if (type.IsPrimitive || type.IsEnum || typeof(Delegate).IsAssignableFrom(type)) return v;
 			if (!type.IsSerializable && type.Assembly != typeof(Host).Assembly) return v;
-			// a serializable struct or class: copied field by field
-			var copy = type.IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			// a serializable struct or class: made by its constructor where it has one (as the engine's
+			// serializer does, so non-serialized fields keep their initial values), copied field by field
+			var copy = type.IsValueType ? v : type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				if (!f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(v), map));
 			return copy;
