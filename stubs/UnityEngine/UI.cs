@@ -100,7 +100,7 @@ namespace UnityEngine.UI
 		public string text
 		{
 			get => mText;
-			set { value = value ?? ""; if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit); if (mText == value) return; mText = value; onValueChanged.Invoke(mText); }
+			set { value = value ?? ""; if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit); if (mText == value) return; mText = value; if (textComponent != null) textComponent.text = mText; onValueChanged.Invoke(mText); }
 		}
 		public int characterLimit;
 		public int caretPosition;
