@@ -322,8 +322,7 @@ namespace UnityEngine
 			var type = v.GetType();
 			if (type.IsPrimitive || type.IsEnum || typeof(Delegate).IsAssignableFrom(type)) return v;
 			if (!type.IsSerializable && type.Assembly != typeof(Host).Assembly) return v;
-			// a serializable struct or class: made by its constructor where it has one (as the engine's
-			// serializer does, so non-serialized fields keep their initial values), copied field by field
+			// a serializable struct or class: copied field by field (a class made by its constructor, so that fields left out of the copy keep their initial values)
 			var copy = type.IsValueType ? v : type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
