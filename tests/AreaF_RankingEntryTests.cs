@@ -98,7 +98,6 @@ public class AreaF_RankingEntryTests : EngineTest
 	public void Job40_RankingEntry_NameAndNationalFlag()
 	{
 		Build();
-		Make<TouchManager>();
 		var entry = Entry();
 		string name = null;
 		int country = -2;
@@ -136,7 +135,6 @@ public class AreaF_RankingEntryTests : EngineTest
 	public void RankingEntry_RefusesEmptyOrBlankNameAndMissingFlag()
 	{
 		Build();
-		Make<TouchManager>();
 		var entry = Entry();
 		bool called = false;
 		entry.OpenDialog((n, c) => called = true, RankingEntryManager.DIALOG_TYPE.USER_NAME);
