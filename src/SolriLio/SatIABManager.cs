@@ -423,6 +423,9 @@ namespace SolriLio{
 			//購入可能な商品情報リストのバッファ確保.
 			list_product_data = new List<ProductData>();
 
+			//課金イベントの受け取り.
+			gameObject.AddComponent<SatGoogleIABEventListener>();
+
 			//IAB初期化.
 			GoogleIAB.init(key_public_android);
 		}

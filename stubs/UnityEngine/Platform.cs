@@ -1,6 +1,7 @@
 /*
  * Stand-in for the engine's immediate-mode GUI and gizmos (draw nothing: no button is ever
- * pressed) and its bridge to Android's Java classes (no Java here: calls return defaults).
+ * pressed) and its bridge to Android's Java classes (no Java here: calls are logged and return
+ * defaults, an object where an object is asked, and the external storage is a host folder).
  */
 using System;
 
@@ -33,14 +34,30 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public T Call<T>(string method, params object[] args) => default;
-		public void Call(string method, params object[] args) { }
-		public T Get<T>(string field) => default;
-		public T GetStatic<T>(string field) => default;
-		public T CallStatic<T>(string method, params object[] args) => default;
-		public void CallStatic(string method, params object[] args) { }
+		/// <summary>The device's external storage (a folder under the app's data folder here).</summary>
+		public static string ExternalStorage => System.IO.Path.Combine(Application.persistentDataPath, "sdcard");
+		readonly string mClassName;
+		string mValue;
+		public AndroidJavaObject(string className, params object[] args) { mClassName = className; }
+		public T Call<T>(string method, params object[] args) => Answer<T>(method, args);
+		public void Call(string method, params object[] args) => Answer<object>(method, args);
+		public T Get<T>(string field) => Answer<T>(field, null);
+		public T GetStatic<T>(string field) => Answer<T>(field, null);
+		public T CallStatic<T>(string method, params object[] args) => Answer<T>(method, args);
+		public void CallStatic(string method, params object[] args) => Answer<object>(method, args);
 		public void Dispose() { }
+		// logged; an object-typed answer is another Java object, toString gives its value, and the
+		// external storage directory is the folder above
+		T Answer<T>(string member, object[] args)
+		{
+			var shown = new System.Collections.Generic.List<string>();
+			foreach (var a in args ?? new object[0]) shown.Add(a is string[] list ? string.Join(",", list) : a?.ToString() ?? "null");
+			Debug.Log("Java: " + mClassName + "." + member + "(" + string.Join(", ", shown) + ")");
+			if (typeof(T) == typeof(AndroidJavaObject))
+				return (T)(object)new AndroidJavaObject(member) { mValue = member == "getExternalStorageDirectory" ? ExternalStorage : null };
+			if (typeof(T) == typeof(string) && member == "toString") return (T)(object)(mValue ?? mClassName);
+			return default;
+		}
 	}
 	public class AndroidJavaClass : AndroidJavaObject
 	{
