@@ -10,8 +10,8 @@ using Xunit;
 
 public class AreaETests : EngineTest
 {
-	const string NONAD = "jp.co.dravito.lormerio.turnworldcenter.nonad";
-	const string POINT = "jp.co.dravito.lormerio.turnworldcenter.point.1000";
+	const string NONAD = "nonad";
+	const string POINT = "point.1000";
 
 	static void Set(object target, string field, object value)
 	{
