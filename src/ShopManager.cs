@@ -57,6 +57,7 @@ public class ShopManager : MonoBehaviour
 				mLoadingDataFlg = false;
 			},
 			()=>{
+				SingletonCustom<NiftyNetwork>.Instance.ShowAccessDialog(false,false);
 				mLoadingDataFlg = false;
 			}
 		);
