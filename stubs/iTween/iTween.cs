@@ -6,7 +6,8 @@
  * "ignoretimescale"), eased by "easetype". The From variants jump to the given values at once and
  * tween back. At the end it sends "oncomplete" to "oncompletetarget" (the target by default);
  * ValueTo sends "onupdate" with the current value every frame; "looptype" pingPong runs back and
- * forth without end. A new tween of the same kind replaces a running one on the same object.
+ * forth without end. A tween that starts (after its delay) replaces a running one of the same kind
+ * on the same object; a From tween, which takes the object at once, also replaces a waiting one.
  */
 using System;
 using System.Collections;
@@ -58,8 +59,6 @@ public class iTween : MonoBehaviour
 
 	static void Launch(GameObject target, Hashtable args, Kind kind, bool from)
 	{
-		foreach (var old in target.GetComponents<iTween>())
-			if (old.mKind == kind && kind != Kind.Value) old.Finish();
 		var t = target.AddComponent<iTween>();
 		t.mKind = kind;
 		t.mArgs = args;
@@ -73,8 +72,16 @@ public class iTween : MonoBehaviour
 			t.mEnd = t.Get();
 			t.mStart = t.Target(t.mEnd);
 			t.Set(t.mStart);
+			t.Replace(true);
 			t.mStarted = true;
 		}
+	}
+
+	/// <summary>On starting: a running tween of the same kind on the object stops; so does a waiting one when this takes the object at once (From).</summary>
+	void Replace(bool waiting)
+	{
+		foreach (var old in GetComponents<iTween>())
+			if (old != this && (old.mStarted || waiting) && old.mKind == mKind && mKind != Kind.Value) old.Finish();
 	}
 
 	void Finish()
@@ -95,6 +102,7 @@ public class iTween : MonoBehaviour
 		}
 		if (!mStarted)
 		{
+			Replace(false);
 			mStart = mKind == Kind.Value ? new[] { Float("from", mArgs, 0) } : Get();
 			mEnd = mKind == Kind.Value ? new[] { Float("to", mArgs, 0) } : Target(mStart);
 			mStarted = true;
