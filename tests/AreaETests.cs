@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class AreaETests : EngineTest
+public partial class AreaETests : EngineTest
 {
 	const string NONAD = "nonad";
 	const string POINT = "point.1000";
@@ -142,9 +142,10 @@ public class AreaETests : EngineTest
 	}
 
 	// the shop as the title holds it
-	static ShopManager Shop()
+	static ShopManager Shop(Transform parent = null)
 	{
 		var root = new GameObject("Shop");
+		root.transform.parent = parent;
 		root.SetActive(false);
 		var t = root.transform;
 		var shop = root.AddComponent<ShopManager>();
