@@ -30,7 +30,7 @@ public class iTween : MonoBehaviour
 
 	[NonSerialized] Kind mKind;
 	[NonSerialized] Hashtable mArgs;
-	[NonSerialized] bool mReady, mStarted, mFrom;
+	[NonSerialized] bool mReady, mRunning;
 	[NonSerialized] float mDelay, mTime, mElapsed;
 	[NonSerialized] float[] mStart, mEnd;	// x, y, z (or r, g, b, a; or the value)
 
@@ -62,7 +62,6 @@ public class iTween : MonoBehaviour
 		var t = target.AddComponent<iTween>();
 		t.mKind = kind;
 		t.mArgs = args;
-		t.mFrom = from;
 		t.mDelay = Float("delay", args, 0);
 		t.mTime = Float("time", args, 1);
 		t.mReady = true;
@@ -73,7 +72,7 @@ public class iTween : MonoBehaviour
 			t.mStart = t.Target(t.mEnd);
 			t.Set(t.mStart);
 			t.Replace(true);
-			t.mStarted = true;
+			t.mRunning = true;
 		}
 	}
 
@@ -81,7 +80,7 @@ public class iTween : MonoBehaviour
 	void Replace(bool waiting)
 	{
 		foreach (var old in GetComponents<iTween>())
-			if (old != this && (old.mStarted || waiting) && old.mKind == mKind && mKind != Kind.Value) old.Finish();
+			if (old != this && (old.mRunning || waiting) && old.mKind == mKind && mKind != Kind.Value) old.Finish();
 	}
 
 	void Finish()
@@ -100,12 +99,12 @@ public class iTween : MonoBehaviour
 			if (mDelay > 0) return;
 			dt = -mDelay;
 		}
-		if (!mStarted)
+		if (!mRunning)
 		{
 			Replace(false);
 			mStart = mKind == Kind.Value ? new[] { Float("from", mArgs, 0) } : Get();
 			mEnd = mKind == Kind.Value ? new[] { Float("to", mArgs, 0) } : Target(mStart);
-			mStarted = true;
+			mRunning = true;
 		}
 		mElapsed += dt;
 		float t = mTime <= 0 ? 1 : Mathf.Clamp01(mElapsed / mTime);
