@@ -13,22 +13,7 @@ public partial class AreaETests : EngineTest
 	const string NONAD = "nonad";
 	const string POINT = "point.1000";
 
-	static void Set(object target, string field, object value)
-	{
-		for (var t = target.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
-	}
-	static GameObject Child(Transform parent, string name, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		go.SetActive(active);
-		return go;
-	}
+	static void Set(object target, string field, object value) => MainScene.Set(target, field, value);
 	static T[] Many<T>(Func<int, T> make, int n) => Enumerable.Range(0, n).Select(make).ToArray();
 
 	// the billing manager as the scene holds it: a no-ads product and a consumable points product
@@ -102,7 +87,7 @@ public partial class AreaETests : EngineTest
 
 	static Tk2dDialogManager Dialogs => Tk2dDialogManager.Instance;
 	static string DialogText => Dialogs.IsOpenDialog() ? GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Message").GetComponent<TextMesh>().text : null;
-	static string DialogText_(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
+	static string Says(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
 	static void CloseDialog() { Dialogs.ClickButton(0); Host.Tick(); }
 	static bool Connecting => GameObject.Find("Scene_Main/NiftyNetwork/AccessDialog") != null;
 	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
@@ -205,7 +190,7 @@ public partial class AreaETests : EngineTest
 		// no-ads: the purchase fails, ads stay on
 		nonAd.SendMessage("ClickNonAd");
 		Host.Tick();
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
 		Assert.True(AdManager.IsAvailablAdFlg);
 		CloseDialog();
 		// restore: nothing was bought
@@ -213,7 +198,7 @@ public partial class AreaETests : EngineTest
 		Assert.True(Connecting);
 		Host.Tick();
 		Assert.False(Connecting);
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.FAILURE_RESTORE), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.FAILURE_RESTORE), DialogText);
 		Assert.True(AdManager.IsAvailablAdFlg);
 		CloseDialog();
 		Host.PressKey(KeyCode.Escape);
@@ -228,7 +213,7 @@ public partial class AreaETests : EngineTest
 		GameSaveData.SetGamePoint(100);
 		products[0].SendMessage("ClickProduct");
 		Host.Tick();
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
 		Assert.Equal(100, GameSaveData.GetGamePoint());
 		CloseDialog();
 
@@ -237,12 +222,12 @@ public partial class AreaETests : EngineTest
 		Func<int> purchases = () => Host.Log.Count(l => l.StartsWith("GoogleIAB.purchaseProduct"));
 		int before = purchases();
 		products[0].SendMessage("ClickProduct");
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.POINT_LIMIT_OVER), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.POINT_LIMIT_OVER), DialogText);
 		Assert.Equal(before, purchases());
 		Dialogs.ClickButton(0);
 		Host.Tick(3);
 		Assert.Equal(before + 1, purchases());
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.FAILURE_BUY), DialogText);
 		Assert.Equal(GameSaveData.GAME_POINT_MAX - 500, GameSaveData.GetGamePoint());
 	}
 
@@ -266,7 +251,7 @@ public partial class AreaETests : EngineTest
 		nonAd.SendMessage("ClickNonAd");
 		GoogleIAB.PurchaseSucceeded(new GooglePurchase { productId = "nonad" });
 		Assert.False(AdManager.IsAvailablAdFlg);
-		Assert.Equal(DialogText_(TextData.DIALOG_TEXT_TYPE.SUCCESS_BUY), DialogText);
+		Assert.Equal(Says(TextData.DIALOG_TEXT_TYPE.SUCCESS_BUY), DialogText);
 		CloseDialog();
 		nonAd.ClickClose();
 		shop.OpenDialog(ShopManager.SHOP_TYPE.POINT);
@@ -347,7 +332,7 @@ public partial class AreaETests : EngineTest
 		Assert.Equal(0, GameSaveData.GetGamePoint());
 		Assert.Contains("2000P", get("pixel_sat_201509"));
 		Assert.Equal(2000, GameSaveData.GetGamePoint());
-		PlayerPrefs.Save();
+		PlayerPrefs.Save();	// the app exits
 		Restart();
 		MainScene.Build();
 		WaitFade();
