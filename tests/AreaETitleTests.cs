@@ -57,7 +57,7 @@ public partial class AreaETests
 			Assert.True(Define.IsEnglishLanguage());
 			Assert.Equal(new Color(0.8f, 0.9f, 0.93f, 1), Camera.main.backgroundColor);
 			Assert.Equal(0, Scene_Challenge.GetSelectChallengeNo());
-			Assert.Equal(1, GameSaveData.GetBallRelease("WhiteBall"));
+			Assert.Equal(1, PlayerPrefs.GetInt("PREF_FIRST_STARTING"));
 			Assert.Equal("Challenge_Stage_1(Clone)", Title.GetComponentInChildren<Challenge_Stage>().name);
 			Assert.Equal(new Vector3(170, 690, -5), Title.transform.Find("Ball").localPosition);
 
