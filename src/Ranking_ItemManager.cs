@@ -97,6 +97,11 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 		SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.RETURN_SELECT ), this.gameObject, "ReturnTitle" );
 	}
 
+	private void ReturnTitle()
+	{
+		SingletonCustom<SceneManager>.Instance.NextScene( SceneManager.SCENE_TYPE.EDIT_MODE, LoadingManager.FADE_TYPE.OUT );
+	}
+
 	/// <summary>
 	/// アイテムセットアップ
 	/// </summary>

@@ -151,5 +151,17 @@ public class AreaF_RankingTests : EngineTest
 		Assert.True(Host.RunUntil(() => Row(0) != null, 60));
 		Host.Tick();
 		Assert.Equal("1 p3 00:03.00", Line(0));
+
+		// "no" after a failed fetch goes back to the select screen
+		NCMBStore.Down = true;
+		Scenes.GetComponentInChildren<Scene_Ranking>().ClickChangeButton();
+		WaitFade();
+		Assert.True(Host.RunUntil(dialog.IsOpenDialog, 60));
+		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 1).GetComponent<Tk2dDialogButton>().ClickButton();
+		Host.Tick();
+		Assert.Equal(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.RETURN_SELECT), GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Message").GetComponent<TextMesh>().text);
+		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 0).GetComponent<Tk2dDialogButton>().ClickButton();
+		WaitFade();
+		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.EDIT_MODE));
 	}
 }
