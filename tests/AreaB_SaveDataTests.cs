@@ -7,7 +7,7 @@ public class AreaB_SaveDataTests : EngineTest
 {
 	// Job 5: points, balls, stage clears, lanes, best times and the language are there after a restart.
 	[Fact]
-	public void Job5_SaveData_KeptAcrossRuns()
+	public void Job05_SaveData_KeptAcrossRuns()
 	{
 		Make<Challenge_Debug>().Click1000PGet();
 		GameSaveData.SetBallRelease("FireBall");
@@ -61,7 +61,7 @@ public class AreaB_SaveDataTests : EngineTest
 
 	// Job 6: slots, unlocks, names, stage text, flags, hearts and the ranking entry are kept across runs.
 	[Fact]
-	public void Job6_EditData_KeptAcrossRuns()
+	public void Job06_EditData_KeptAcrossRuns()
 	{
 		Assert.False(StageEditDataManager.IsOpenEditMode());
 		StageEditDataManager.OpenEditMode(true);
@@ -127,7 +127,7 @@ public class AreaB_SaveDataTests : EngineTest
 
 	// Job 7: banners and interstitials while ads are on; the no-ads purchase stops them, also after a restart.
 	[Fact]
-	public void Job7_Ads_OnOffKeptAcrossRestart()
+	public void Job07_Ads_OnOffKeptAcrossRestart()
 	{
 		var ad = Make<AdManager>();
 		AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);

@@ -114,7 +114,7 @@ public partial class AreaH_EditModeTests
 	}
 
 	[Fact]
-	public void EditModeHub_ServerCheckRankingRewardAndDailyChallenge()
+	public void Job47_EditModeHub_ServerCheckRankingRewardAndDailyChallenge()
 	{
 		At(2024, 5, 31, 12);
 		Start();
@@ -268,7 +268,7 @@ public partial class AreaH_EditModeTests
 	}
 
 	[Fact]
-	public void StageGimmicks_InPlay()
+	public void Job51_StageGimmicks_InPlay()
 	{
 		MainScene.Build();
 		Host.Tick();
@@ -363,7 +363,7 @@ public partial class AreaH_EditModeTests
 	}
 
 	[Fact]
-	public void TestPlayThenUploadWithANameAndShare()
+	public void Job50_TestPlayThenUploadWithANameAndShare()
 	{
 		OpenEditor(0);
 		RegisterChallenge();

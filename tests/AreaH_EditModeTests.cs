@@ -148,7 +148,7 @@ public partial class AreaH_EditModeTests : EngineTest
 	}
 
 	[Fact]
-	public void StageEditor_PlaceMoveTurnGrowDeleteThenTestPlay()
+	public void Job49_StageEditor_PlaceMoveTurnGrowDeleteThenTestPlay()
 	{
 		OpenEditor(0);
 		// an empty slot starts as the default stage: the ball and the goal switch
@@ -288,7 +288,7 @@ public partial class AreaH_EditModeTests : EngineTest
 	}
 
 	[Fact]
-	public void MyStageSlots_PagesThumbnailsStatsRenamePick()
+	public void Job48_MyStageSlots_PagesThumbnailsStatsRenamePick()
 	{
 		Start();
 		RegisterSelect();

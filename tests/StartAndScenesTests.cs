@@ -27,7 +27,7 @@ public class StartAndScenesTests : EngineTest
 	}
 
 	[Fact]
-	public void StartTheGameFadesInToTheTitle()
+	public void Job01_StartTheGameFadesInToTheTitle()
 	{
 		MainScene.Build();
 		Host.Tick();
@@ -47,7 +47,7 @@ public class StartAndScenesTests : EngineTest
 	}
 
 	[Fact]
-	public void ChangeSceneHidesCachedScenesAndRebuildsTheOthers()
+	public void Job02_ChangeSceneHidesCachedScenesAndRebuildsTheOthers()
 	{
 		ScenePrefab("Scene_Title");
 		ScenePrefab("Scene_Challenge");
@@ -89,7 +89,7 @@ public class StartAndScenesTests : EngineTest
 		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + i).GetComponent<Tk2dDialogButton>();
 
 	[Fact]
-	public void YesNoDialogCallsBackTheChosenTarget()
+	public void Job03_YesNoDialogCallsBackTheChosenTarget()
 	{
 		MainScene.Build();
 		var target = Make<DialogTarget>();
@@ -128,7 +128,7 @@ public class StartAndScenesTests : EngineTest
 	}
 
 	[Fact]
-	public void ConnectingOverlayShownShiftedAndHidden()
+	public void Job04_ConnectingOverlayShownShiftedAndHidden()
 	{
 		MainScene.Build();
 		var network = SingletonCustom<NiftyNetwork>.Instance;
