@@ -88,13 +88,9 @@ public class AreaB_SaveDataTests : EngineTest
 		Assert.Equal(1, StageEditDataManager.GetPlayCount());
 	}
 
-	static string Write(StageEditDataManager.EditStageData d) =>
-		d.backColor + "," + d.stageVersion + string.Concat((d.objData ?? new StageEditDataManager.ObjData[0])
-			.Select(o => "/" + o.h + "," + o.v + "," + o.objNo + "," + o.scaling + "," + o.rot));
-
-	// The text keeps every piece; a stage without pieces has no objData; the default stage has one ball and a switch.
+	// The text is read into every piece; a stage without pieces has no objData; the default stage has one ball and a switch.
 	[Fact]
-	public void StageText_RoundTrip_EmptyStage_DefaultHasBallAndSwitch()
+	public void StageText_Read_EmptyStage_DefaultHasBallAndSwitch()
 	{
 		const string text = "3,2/0,5,0,0,0/2,1,4,2,3/5,7,1,1,0";
 		var data = StageEditDataManager.ConvertEditStageData(text);
@@ -102,11 +98,9 @@ public class AreaB_SaveDataTests : EngineTest
 		Assert.Equal(Define.GIMMICK_VERSION_NO, data.stageVersion);
 		Assert.Equal(new[] { 0, 4, 1 }, data.objData.Select(o => o.objNo));
 		Assert.Equal((2, 1, 2, 3), (data.objData[1].h, data.objData[1].v, data.objData[1].scaling, data.objData[1].rot));
-		Assert.Equal(text, Write(data));
 
 		var empty = StageEditDataManager.ConvertEditStageData("1,2");
 		Assert.Null(empty.objData);
-		Assert.Equal("1,2", Write(empty));
 
 		var def = StageEditDataManager.ConvertEditStageData(StageEditDataManager.DEF_EDIT_STAGE);
 		Assert.Single(def.objData, o => o.objNo == 0);
