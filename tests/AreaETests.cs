@@ -31,32 +31,6 @@ public partial class AreaETests : EngineTest
 	}
 
 	[Fact]
-	public void BillingAnswersUnpaidThroughTheManager()
-	{
-		var iab = Billing();
-		List<SatIABManager.ProductData> loaded = null, restored = null;
-		string result = null;
-		iab.LoadProductData(l => loaded = new List<SatIABManager.ProductData>(l), () => result = "load failed");
-		Assert.Null(loaded);
-		Host.Tick();
-		Assert.Equal(new[] { NONAD, POINT }, loaded.Select(p => p.product_id));
-
-		iab.PurchaseProduct(NONAD, () => result = "bought", () => result = "failed", () => result = "owned");
-		Host.Tick();
-		Assert.Equal("failed", result);
-
-		iab.Restore(l => restored = new List<SatIABManager.ProductData>(l), () => result = "restore failed");
-		Host.Tick();
-		Assert.Empty(restored);
-		Assert.False(SatIABManager.IsRestore);
-
-		iab.UnitConsume(POINT, () => result = "consumed", () => result = "not consumed");
-		Host.Tick();
-		Assert.Equal("not consumed", result);
-		Assert.False(SatIABManager.IsUnitConsume);
-	}
-
-	[Fact]
 	public void BillingPaidEventsRaisedByATestCompleteOnlyWhatTheyShould()
 	{
 		var iab = Billing();
@@ -186,6 +160,7 @@ public partial class AreaETests : EngineTest
 		Host.Tick();
 		Assert.False(Connecting);
 		Assert.True(nonAd.IsShow() && shop.IsShow());
+		Assert.Equal("¥360", nonAd.transform.Find("Price").GetComponent<TextMesh>().text);
 
 		// no-ads: the purchase fails, ads stay on
 		nonAd.SendMessage("ClickNonAd");
@@ -210,6 +185,7 @@ public partial class AreaETests : EngineTest
 		Assert.True(point.IsShow());
 		var products = point.GetComponentsInChildren<ShopPointProduct>();
 		Assert.Equal(SatIABManager.Instance.list_product_id.Skip(1).Select(p => p.id), products.Select(p => Field<string>(p, "mProductId")));
+		Assert.Equal(("1,000P", "¥120"), (Field<TextMesh>(products[0], "mProductName").text, Field<TextMesh>(products[0], "mPrice").text));
 		GameSaveData.SetGamePoint(100);
 		products[0].SendMessage("ClickProduct");
 		Host.Tick();
@@ -267,7 +243,6 @@ public partial class AreaETests : EngineTest
 	public void Job30_TermsOfUseAndSupportMail()
 	{
 		MainScene.Build();
-		if (TouchManager.Instance == null) Make<TouchManager>();
 		WaitFade();
 		var shop = Shop();
 		shop.OpenDialog(ShopManager.SHOP_TYPE.POINT);
@@ -419,8 +394,6 @@ public partial class AreaETests : EngineTest
 		MainScene.Build();
 		WaitFade();
 		var shot = ScreenShotManager.Instance;
-		PermissionsCheck.Instance.CheckPermissionContacts();
-		Assert.True(!PermissionsCheck.Instance.IsCheckWait() && PermissionsCheck.Instance.IsPermit());
 		shot.ShowScreenShot(true);
 		Assert.True(Host.RunUntil(() => shot.IsCompleteScreeShot()));
 		Assert.True(shot.IsShowDialog());

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Android billing plugin (the store's in-app billing service). Nothing is paid
- * here: a query answers with an entry for each asked id and no purchases, a purchase fails and a
- * consume fails. Every answer is raised on a later frame, as the service's are. The events are
+ * here: a query answers with the store's listing of each asked id that the listing holds (the
+ * store console's data, filled by the host) and no purchases, a purchase fails and a consume fails. Every answer is raised on a later frame, as the service's are. The events are
  * plain delegate fields that the project's listener joins.
  */
 using System;
@@ -31,6 +31,9 @@ public static class GoogleIAB
 	public static Action<GooglePurchase> ConsumeSucceeded;
 	public static Action<string> ConsumeFailed;
 
+	/// <summary>The store console's listing: title and price by product id.</summary>
+	public static readonly Dictionary<string, GoogleSkuInfo> Listing = new Dictionary<string, GoogleSkuInfo>();
+
 	static bool sBound;
 
 	public static void init(string publicKey)
@@ -48,7 +51,8 @@ public static class GoogleIAB
 	{
 		bool bound = sBound;
 		var infos = new List<GoogleSkuInfo>();
-		foreach (var id in skus) infos.Add(new GoogleSkuInfo { productId = id, title = id, price = string.Empty });
+		foreach (var id in skus)
+			if (Listing.TryGetValue(id, out var sku)) infos.Add(new GoogleSkuInfo { productId = id, title = sku.title, price = sku.price });
 		Host.Later(() => {
 			if (!bound) QueryFailed?.Invoke("billing service not bound");
 			else QuerySucceeded?.Invoke(new List<GooglePurchase>(), infos);
