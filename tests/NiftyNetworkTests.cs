@@ -245,7 +245,12 @@ public class NiftyNetworkTests : EngineTest
 	public void Job19_DailyChallengeStageAndDayRollover()
 	{
 		At(2024, 5, 31, 23, 59);
-		Assert.True(Daily().mismatch);	// nothing set for today
+		// a fresh backend: the seeded stage (a ball and a goal switch) on any day
+		var seeded = Daily();
+		Assert.True(seeded.success);
+		Assert.Equal(new[] { 0, 1 }, StageEditDataManager.ConvertEditStageData(seeded.stageData).objData.Select(o => o.objNo));
+		Edit(Rows("ChallengeStage", "stageId", "seedstage0")[0], "date", "2024/01/01");
+		Assert.True(Daily().mismatch);	// nothing set for today or later
 
 		ChallengeDay("2024/05/31", "today");
 		ChallengeDay("2024/06/01", "tomorrow");
