@@ -326,7 +326,7 @@ public static class ChallengeScene
 	/// <summary>Clicks button i of the yes/no dialog.</summary>
 	public static void ClickDialog(int i)
 	{
-		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + i).GetComponent<Tk2dDialogButton>().ClickButton();
+		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + i).GetComponent<tk2dButton>().Click();
 	}
 
 	/// <summary>A finger on an object (its collider's centre) for a few frames.</summary>

@@ -100,8 +100,8 @@ public class StartAndScenesTests : EngineTest
 		var no = DialogButton(1);
 		Assert.Equal("Button_Yes", yes.mTexture.TextureName);
 
-		yes.ClickButton();
-		no.ClickButton();
+		yes.GetComponent<tk2dButton>().Click();	// tapped
+		no.GetComponent<tk2dButton>().Click();
 		Assert.Equal("yes", target.Called);
 		Assert.True(target.OpenDuringCall);
 		Host.Tick();
