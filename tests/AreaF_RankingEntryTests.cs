@@ -90,7 +90,7 @@ public class AreaF_RankingEntryTests : EngineTest
 
 	static void CloseMessage()
 	{
-		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 0).GetComponent<Tk2dDialogButton>().ClickButton();
+		ChallengeScene.ClickDialog(0);
 		Host.Tick(2);
 	}
 

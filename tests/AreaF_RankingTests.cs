@@ -147,7 +147,7 @@ public class AreaF_RankingTests : EngineTest
 		Assert.Equal(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT_RETRY), GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Message").GetComponent<TextMesh>().text);
 		Assert.Null(Row(0));
 		NCMBStore.Down = false;
-		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 0).GetComponent<Tk2dDialogButton>().ClickButton();
+		ChallengeScene.ClickDialog(0);
 		Assert.True(Host.RunUntil(() => Row(0) != null, 60));
 		Host.Tick();
 		Assert.Equal("1 p3 00:03.00", Line(0));
@@ -157,10 +157,10 @@ public class AreaF_RankingTests : EngineTest
 		Scenes.GetComponentInChildren<Scene_Ranking>().ClickChangeButton();
 		WaitFade();
 		Assert.True(Host.RunUntil(dialog.IsOpenDialog, 60));
-		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 1).GetComponent<Tk2dDialogButton>().ClickButton();
+		ChallengeScene.ClickDialog(1);
 		Host.Tick();
 		Assert.Equal(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.RETURN_SELECT), GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Message").GetComponent<TextMesh>().text);
-		GameObject.Find("Scene_Main/Tk2dDialogManager/Dialog/Buttons/" + Tk2dDialogManager.BUTTON_BASE_NAME + 0).GetComponent<Tk2dDialogButton>().ClickButton();
+		ChallengeScene.ClickDialog(0);
 		WaitFade();
 		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.EDIT_MODE));
 	}

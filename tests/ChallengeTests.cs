@@ -155,9 +155,7 @@ public class ChallengeTests : EngineTest
 		// stage 5 ends lane 1; lane 2 is still locked
 		GameSaveData.SaveBlockReleaseData(1, "true");
 		var scene = Play(4);
-		TouchStart(scene);
-		scene.ClickGiveUpButton();
-		Host.Run(1);
+		Fail(scene);
 		var result = scene.mResultObject;
 		Assert.True(result.mFailedAnchor.activeInHierarchy);
 		Assert.False(result.IsClear());
@@ -177,9 +175,7 @@ public class ChallengeTests : EngineTest
 	{
 		GameSaveData.SaveBlockReleaseData(1, "true");
 		var scene = Play(0);
-		TouchStart(scene);
-		scene.ClickGiveUpButton();
-		Host.Run(1);
+		Fail(scene);
 		scene.mResultObject.VideoReward();
 		Host.Tick(3);
 		Assert.Equal(100, GameSaveData.GetGamePoint());
