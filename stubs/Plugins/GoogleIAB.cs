@@ -1,8 +1,9 @@
 /*
  * Stand-in for the Android billing plugin (the store's in-app billing service). Nothing is paid
  * here: a query answers with the store's listing of each asked id that the listing holds (the
- * store console's data, filled by the host) and no purchases, a purchase fails and a consume fails. Every answer is raised on a later frame, as the service's are. The events are
- * plain delegate fields that the project's listener joins.
+ * store console's data, filled by the host) and no purchases, a purchase fails and a consume
+ * fails. Every answer is raised on a later frame, as the service's are. The events are plain
+ * delegate fields that the project's listener joins.
  */
 using System;
 using System.Collections.Generic;
