@@ -73,21 +73,21 @@ public class SceneManager : SingletonCustom<SceneManager>
 
 	public void DestroyScene( SCENE_TYPE _scene = SCENE_TYPE.MAX )
 	{
-		if( _scene != SCENE_TYPE.MAX ){
+		if( _scene == SCENE_TYPE.MAX ){
 			_scene = mNowScene;
 		}
-		if( mSceneObject[(int)mNowScene] != null )
+		if( mSceneObject[(int)_scene] != null )
 		{
-			if(		mNowScene == SCENE_TYPE.CHALLENGE
-				||	mNowScene == SCENE_TYPE.STAGE_EDIT
-				||	mNowScene == SCENE_TYPE.EDIT_SELECT
-				||	mNowScene == SCENE_TYPE.RANKING ){
-				Destroy( mSceneObject[(int)mNowScene] );
-				mSceneObject[(int)mNowScene] = null;
+			if(		_scene == SCENE_TYPE.CHALLENGE
+				||	_scene == SCENE_TYPE.STAGE_EDIT
+				||	_scene == SCENE_TYPE.EDIT_SELECT
+				||	_scene == SCENE_TYPE.RANKING ){
+				Destroy( mSceneObject[(int)_scene] );
+				mSceneObject[(int)_scene] = null;
 				Resources.UnloadUnusedAssets();
 				System.GC.Collect();
 			}else{
-				mSceneObject[(int)mNowScene].SetActive(false);
+				mSceneObject[(int)_scene].SetActive(false);
 			}
 		}
 	}
@@ -126,7 +126,7 @@ public class SceneManager : SingletonCustom<SceneManager>
 		}
 		Debug.Log( "NEXT_SCENE -> " + mNextScene );
 
-		mNowScene = mNextScene;
+		mNowScene = _scene;
 	}
 
 	#region 他クラスから

@@ -75,6 +75,14 @@ public class StartAndScenesTests : EngineTest
 		WaitFade();
 		Assert.NotNull(GameObject.Find("Scene_Challenge(Clone)"));
 		Assert.Equal(3, SceneProbe.Made);	// title once, challenge twice
+
+		// a scene named outright is shown and recorded, and a named scene is the one put away
+		Scenes.LoadScene(SceneManager.SCENE_TYPE.TITLE);
+		Assert.True(Scenes.CheckNowScene(SceneManager.SCENE_TYPE.TITLE));
+		Scenes.DestroyScene(SceneManager.SCENE_TYPE.CHALLENGE);
+		Host.Tick();
+		Assert.True(GameObject.Find("Scene_Challenge(Clone)") == null);
+		Assert.True(title.activeSelf);
 	}
 
 	class DialogTarget : MonoBehaviour
