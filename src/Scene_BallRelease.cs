@@ -434,13 +434,13 @@ public class Scene_BallRelease : MonoBehaviour
 		{
 			BallBuy();
 		}
+		iTweenAnimationFlg = false;
 	}
 
 	public void iTweenAnimationEnd()
 	{
 		m_BallBuyCheckDialog.SetActive(false);
 		m_TouchBlockObject.SetActive(false);
-		iTweenAnimationFlg = false;
 	}
 
 	public void DebugPointGet()

@@ -143,6 +143,16 @@ public class AreaF_BallReleaseTests : EngineTest
 		Assert.True(Shown("StartButton"));
 		Assert.False(Shown("BuyButton"));
 		Assert.True(Screen.Find("ReleaseEffect").GetComponent<ParticleSystem>().isPlaying);
+
+		// the buy button tapped again as the dialog shuts, before the buy lands, asks no second time
+		GameSaveData.SetGamePoint(1000);
+		Tap("FireBall");
+		scene.ClickYesButton();
+		Host.Run(0.4f);
+		scene.BallBuyButton();
+		Host.Run(1f);
+		Assert.False(Shown("BuyCheckDialog"));
+		Assert.Equal(700, GameSaveData.GetGamePoint());
 	}
 
 	// Short of the price, neither a tap on the ball nor the buy button asks; "no" closes without buying.
