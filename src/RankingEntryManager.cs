@@ -72,6 +72,7 @@ public class RankingEntryManager : MonoBehaviour
 
 	public void OpenDialog( CallBackMethod _method , DIALOG_TYPE _type )
 	{
+		mCloseFlg = false;
 		mDialogType = _type;
 		mCallBack = _method;
 		switch( _type )
@@ -207,6 +208,8 @@ public class RankingEntryManager : MonoBehaviour
 	//===========================================================
 	private void CloseDialog()
 	{
+		if( mCloseFlg ) return; //閉じている最中
+		mCloseFlg = true;
 		DialogContract(); //縮小
 
 		StartCoroutine( DialogClose() ); //ダイアログを閉じる
@@ -394,6 +397,11 @@ public class RankingEntryManager : MonoBehaviour
 	/// ダイアログのタイプ.
 	/// </summary>
 	private DIALOG_TYPE mDialogType;
+
+	/// <summary>
+	/// 閉じている最中か
+	/// </summary>
+	private bool mCloseFlg;
 
 	/// <summary>
 	/// 国旗データ

@@ -98,10 +98,12 @@ public class AreaF_RankingEntryTests : EngineTest
 	public void Job40_RankingEntry_NameAndNationalFlag()
 	{
 		Build();
+		Host.Tick();
+		Assert.True(Host.RunUntil(() => !SingletonCustom<SceneManager>.Instance.GetFadeFlg()));
 		var entry = Entry();
 		string name = null;
-		int country = -2;
-		entry.OpenDialog((n, c) => { name = n; country = c; }, RankingEntryManager.DIALOG_TYPE.USER_NAME);
+		int country = -2, calls = 0;
+		entry.OpenDialog((n, c) => { name = n; country = c; calls++; }, RankingEntryManager.DIALOG_TYPE.USER_NAME);
 		Assert.True(entry.IsShow());
 		Assert.False(entry.transform.Find("UserDataDialog/NationalFlag/Flag").gameObject.activeSelf);
 
@@ -124,7 +126,10 @@ public class AreaF_RankingEntryTests : EngineTest
 		Type(entry, "Taro");
 		entry.SendMessage("ClickOkButton");
 		Assert.Null(DialogMessage());
+		Host.Tick();
+		Host.PressKey(KeyCode.Escape);	// back while it shuts: registered once
 		Host.Run(0.7f);
+		Assert.Equal(1, calls);
 		Assert.Equal("Taro", name);
 		Assert.Equal(62, country);
 		Assert.False(entry.IsShow());
