@@ -6,6 +6,6 @@ public class CenterOfMass_Change : MonoBehaviour
 
 	void Awake()
 	{
-		this.rigidbody.centerOfMass = this.transform.position - mCenterObj.position;
+		this.rigidbody.centerOfMass = this.transform.InverseTransformPoint(mCenterObj.position);
 	}
 }

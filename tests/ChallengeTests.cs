@@ -398,4 +398,22 @@ public class ChallengeTests : EngineTest
 		ClickDialog(0);
 		Assert.True(Host.RunUntil(() => SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.RANKING)));
 	}
+
+	[Fact]
+	public void TheCentreOfMassIsTheMarkerInTheBodysOwnSpace()
+	{
+		var body = new GameObject("Weighted");
+		body.SetActive(false);
+		body.transform.position = new Vector3(100, 50, 0);
+		body.transform.eulerAngles = new Vector3(0, 0, 90);
+		var marker = MainScene.Child(body.transform, "Center");
+		marker.transform.localPosition = new Vector3(0, -30, 0);
+		body.AddComponent<Rigidbody>();
+		body.AddComponent<CenterOfMass_Change>().mCenterObj = marker.transform;
+		body.SetActive(true);
+		var centre = body.rigidbody.centerOfMass;
+		Assert.Equal(0, centre.x, 3);
+		Assert.Equal(-30, centre.y, 3);
+	}
+
 }
