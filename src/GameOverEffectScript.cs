@@ -110,6 +110,8 @@ public class GameOverEffectScript : MonoBehaviour
 		// アニメーション用フラグ初期化
 		animationEnd = false;
 		animationMove = false;
+		stateIndex = 0; // ステートを最初に戻す
+		currentUnScaleTime = 0f; // 計測を最初に戻す
 
 		smokeEffect0.SetActive(false); // 煙パーティクル(上)
 		smokeEffect1.SetActive(false); // 煙パーティクル(下)

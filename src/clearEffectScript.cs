@@ -90,6 +90,7 @@ public class clearEffectScript : MonoBehaviour {
         SpeedEffect.SetActive(false);
 
         animationEnd = false; animationMove = false;
+        stateIndex = 0; currentUnScaleTime = 0f;
 
     }
 

@@ -416,4 +416,27 @@ public class ChallengeTests : EngineTest
 		Assert.Equal(-30, centre.y, 3);
 	}
 
+	[Fact]
+	public void TheResultEffectsPlayAgainAfterAReset()
+	{
+		var result = Clear(Play(0));
+		Host.Run(3);
+		var clear = result.mClearMark;
+		clear.animationReset = true;
+		Host.Tick();
+		Host.Run(1);
+		Assert.True(clear.SpeedEffect.activeSelf);
+
+		result.ClickRetryButton();
+		Host.RunUntil(() => !SingletonCustom<SceneManager>.Instance.GetFadeFlg());
+		Fail(Scene);
+		var over = Scene.mResultObject.mFailedMark;
+		over.animationReset = true;
+		Host.Tick();
+		Assert.False(over.smokeEffect1.activeSelf);
+		Host.Run(1);
+		Assert.True(over.smokeEffect1.activeSelf);
+		Assert.Equal(1, over.textGame.transform.localScale.x, 3);
+	}
+
 }
