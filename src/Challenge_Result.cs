@@ -232,6 +232,7 @@ public class Challenge_Result : MonoBehaviour
                 {
 
                     pointLabelAnimationFlg = true;
+                    prevPoint = GameSaveData.GetGamePoint();
                     Queue<GameObject> pointLabelTextQueue = new Queue<GameObject>();
 
                     int _playCnt = Challenge_Data.GetPlayCount();

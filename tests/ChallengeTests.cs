@@ -439,4 +439,28 @@ public class ChallengeTests : EngineTest
 		Assert.Equal(1, over.textGame.transform.localScale.x, 3);
 	}
 
+	[Fact]
+	public void AUserStageFirstClearOnTheFourthPlayCountsOnFromThePointsHeld()
+	{
+		NewRun();
+		var r = Register().transform;
+		var scene = r.GetComponent<Scene_Challenge>();
+		var heart = MainScene.Child(r, "HeartButton", false);
+		heart.AddComponent<tk2dSprite>();
+		heart.AddComponent<tk2dButton>();
+		MainScene.Set(scene, "mHeartButton", heart.AddComponent<tk2dButtonController>());
+		MainScene.Set(scene, "mWorldRecord", MainScene.Add<TextMesh>(r, "WorldRecord"));
+		MainScene.Set(scene, "mWorldRecordAnchor", MainScene.Child(r, "WorldRecordAnchor", false));
+		MainScene.Set(scene.mResultObject, "m_Other_Mode_Button_Group", new[] { MainScene.Child(r, "OtherTop", false), MainScene.Child(r, "OtherButtons", false) });
+		GameSaveData.SetGamePoint(200);
+		Challenge_Data.AddPlayCount(3);
+		StageEditDataManager.SetEditModeType(StageEditDataManager.EDHIT_MODE.NEW);
+		StageEditDataManager.SetEditStageData("", "", "", "0.00", Challenge_Data.DEFAULT_TIME);
+		Scene_Challenge.gsChallengeRetry = 0;
+		var result = Clear(Enter());
+		Host.Run(3);
+		var shown = Get<NumberSpriteManager>(result, "m_Nsm");
+		Assert.True(GameSaveData.GetGamePoint() > 200);
+		Assert.Equal(GameSaveData.GetGamePoint().ToString(), string.Concat(Enumerable.Range(0, Get<int>(shown, "mDigitsNum")).Select(i => shown.GetNumber(i))));
+	}
 }
