@@ -22,6 +22,7 @@ public class Challenge_Result : MonoBehaviour
     private float mTime;               //クリアタイム
     private bool mIconAdFlg = false;           //広告ボタンフラグ
     private bool m_nextFlg;
+    private bool mEndGameFlg;          //結果送信(EndGame)を要求したか
     [SerializeField] private tk2dSprite m_nextButton;
 
     [SerializeField] private BallDialog m_Dialog = null;
@@ -813,6 +814,7 @@ public class Challenge_Result : MonoBehaviour
         Debug.Log("次のステージを探しています...");
         Debug.Log ("クリア時間 = " + m_Time.text);
         Scene_Challenge.RetryFlg = false;
+        mEndGameFlg = false;
         SingletonCustom<NiftyNetwork>.Instance.CallNextStage(StageEditDataManager.GetEditStagePlayNum(), mClearFlg, mHeartFlg, false, CallbackGetStage);
 		AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);
     }
@@ -825,6 +827,7 @@ public class Challenge_Result : MonoBehaviour
         Debug.Log("結果を送信...");
         Debug.Log ("クリア時間 = " + m_Time.text);
         Scene_Challenge.RetryFlg = false;
+        mEndGameFlg = true;
         SingletonCustom<NiftyNetwork>.Instance.CallEndGame(StageEditDataManager.GetEditStagePlayNum(), mClearFlg, mHeartFlg, false, CallbackEndGame);
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM);
     }
@@ -880,7 +883,7 @@ public class Challenge_Result : MonoBehaviour
     IEnumerator _RestartConnect()
     {
         while (SingletonCustom<Tk2dDialogManager>.Instance.IsOpenDialog() == true) yield return null;
-        if (mClearFlg)
+        if (!mEndGameFlg)
         {
             NextStage();
         }
