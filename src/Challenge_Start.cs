@@ -94,7 +94,7 @@ public class Challenge_Start : StateBaseClass
         {
             mStartText[i].ColorA = 1f - mStateTime / DELETE_TIME;
         }
-        if (mStateTime >= SCALE_TIME)
+        if (mStateTime >= DELETE_TIME)
         {
             for (int i = 0; i < mStartText.Length ; i++)
             {
