@@ -4,6 +4,7 @@ public class GoalEffectScript : MonoBehaviour {
 
     private GameObject goalButton;
     public  ParticleSystem[] buttonEffect = new ParticleSystem[4];
+    private float appliedSize = 1f; // エフェクトに適用済みの倍率
 
     /// <summary>
     /// 初期化メソッド
@@ -27,6 +28,7 @@ public class GoalEffectScript : MonoBehaviour {
                 buttonEffect[i].gravityModifier *= size;
             }
         }
+        appliedSize = size;
         //オブジェクトの状態を非アクティブにする
         gameObject.SetActive(false);
         //ループ処理
@@ -46,8 +48,9 @@ public class GoalEffectScript : MonoBehaviour {
     {
         //親オブジェクトを取得
         goalButton = this.transform.parent.gameObject;
-        //x軸倍率を取得
-        float size = goalButton.transform.localScale.x;
+        //x軸倍率を取得(適用済みの倍率との比)
+        float size = goalButton.transform.localScale.x / appliedSize;
+        appliedSize = goalButton.transform.localScale.x;
         //分岐
         if (size != 1)
         {
