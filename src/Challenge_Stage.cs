@@ -113,28 +113,28 @@ public class Challenge_Stage : StateBaseClass
 		}
 		if ( _sprite.spriteId == 4 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 6 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 22 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 8 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
@@ -207,28 +207,28 @@ public class Challenge_Stage : StateBaseClass
 		}
 		if ( _sprite.spriteId == 4 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 6 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 22 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
 		}
 		if ( _sprite.spriteId == 8 )
 		{
-			if ( _sprite.color.r - AnotherColor.r < 0.01f )
+			if ( Mathf.Abs( _sprite.color.r - AnotherColor.r ) < 0.01f )
 			{
 				_sprite.color = new Color( 0.0784f, 0.6274f, 0.5882f, 1f );
 			}
