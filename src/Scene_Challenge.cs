@@ -823,6 +823,10 @@ public class Scene_Challenge:StateBaseClass {
 		{
 			SetPauseFlg(PAUSE_LEVEL.NONE);
 		}
+		else if (!SingletonCustom<PermissionsCheck>.Instance.IsPermit())
+		{
+			ClickPauseButton();
+		}
 	}
 
 	//---------------------------------
