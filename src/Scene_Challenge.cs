@@ -949,7 +949,7 @@ public class Scene_Challenge:StateBaseClass {
 
 	void FixedUpdate()
 	{
-		if (!SingletonCustom<Challenge_StageManager>.Instance.IsGameFailed() || !SingletonCustom<Challenge_StageManager>.Instance.IsGameClear())
+		if (!SingletonCustom<Challenge_StageManager>.Instance.IsGameFailed() && !SingletonCustom<Challenge_StageManager>.Instance.IsGameClear())
 		{
 			m_TimeCountMesh.text = new DateTime(0).Add(m_StopWatch.Elapsed).ToString("mm:ss.ff");
 		}
