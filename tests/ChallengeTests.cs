@@ -424,6 +424,7 @@ public class ChallengeTests : EngineTest
 		var clear = result.mClearMark;
 		clear.animationReset = true;
 		Host.Tick();
+		Assert.False(clear.SpeedEffect.activeSelf);
 		Host.Run(1);
 		Assert.True(clear.SpeedEffect.activeSelf);
 
