@@ -398,4 +398,70 @@ public class ChallengeTests : EngineTest
 		ClickDialog(0);
 		Assert.True(Host.RunUntil(() => SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.RANKING)));
 	}
+
+	[Fact]
+	public void TheCentreOfMassIsTheMarkerInTheBodysOwnSpace()
+	{
+		var body = new GameObject("Weighted");
+		body.SetActive(false);
+		body.transform.position = new Vector3(100, 50, 0);
+		body.transform.eulerAngles = new Vector3(0, 0, 90);
+		var marker = MainScene.Child(body.transform, "Center");
+		marker.transform.localPosition = new Vector3(0, -30, 0);
+		body.AddComponent<Rigidbody>();
+		body.AddComponent<CenterOfMass_Change>().mCenterObj = marker.transform;
+		body.SetActive(true);
+		var centre = body.rigidbody.centerOfMass;
+		Assert.Equal(0, centre.x, 3);
+		Assert.Equal(-30, centre.y, 3);
+	}
+
+	[Fact]
+	public void TheResultEffectsPlayAgainAfterAReset()
+	{
+		var result = Clear(Play(0));
+		Host.Run(3);
+		var clear = result.mClearMark;
+		clear.animationReset = true;
+		Host.Tick();
+		Assert.False(clear.SpeedEffect.activeSelf);
+		Host.Run(1);
+		Assert.True(clear.SpeedEffect.activeSelf);
+
+		result.ClickRetryButton();
+		Host.RunUntil(() => !SingletonCustom<SceneManager>.Instance.GetFadeFlg());
+		Fail(Scene);
+		var over = Scene.mResultObject.mFailedMark;
+		over.animationReset = true;
+		Host.Tick();
+		Assert.False(over.smokeEffect1.activeSelf);
+		Host.Run(1);
+		Assert.True(over.smokeEffect1.activeSelf);
+		Assert.Equal(1, over.textGame.transform.localScale.x, 3);
+	}
+
+	[Fact]
+	public void AUserStageFirstClearOnTheFourthPlayCountsOnFromThePointsHeld()
+	{
+		NewRun();
+		var r = Register().transform;
+		var scene = r.GetComponent<Scene_Challenge>();
+		var heart = MainScene.Child(r, "HeartButton", false);
+		heart.AddComponent<tk2dSprite>();
+		heart.AddComponent<tk2dButton>();
+		MainScene.Set(scene, "mHeartButton", heart.AddComponent<tk2dButtonController>());
+		MainScene.Set(scene, "mWorldRecord", MainScene.Add<TextMesh>(r, "WorldRecord"));
+		MainScene.Set(scene, "mWorldRecordAnchor", MainScene.Child(r, "WorldRecordAnchor", false));
+		MainScene.Set(scene.mResultObject, "m_Other_Mode_Button_Group", new[] { MainScene.Child(r, "OtherTop", false), MainScene.Child(r, "OtherButtons", false) });
+		GameSaveData.SetGamePoint(200);
+		Challenge_Data.AddPlayCount(3);
+		StageEditDataManager.SetEditModeType(StageEditDataManager.EDHIT_MODE.NEW);
+		StageEditDataManager.SetEditStageData("", "", "", "0.00", Challenge_Data.DEFAULT_TIME);
+		Scene_Challenge.gsChallengeRetry = 0;
+		var result = Clear(Enter());
+		Host.Run(3);
+		var shown = Get<NumberSpriteManager>(result, "m_Nsm");
+		Assert.True(GameSaveData.GetGamePoint() > 200);
+		Assert.Equal(GameSaveData.GetGamePoint().ToString(), string.Concat(Enumerable.Range(0, Get<int>(shown, "mDigitsNum")).Select(i => shown.GetNumber(i))));
+	}
 }
