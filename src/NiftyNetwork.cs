@@ -1087,8 +1087,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 				//エラー防止
 				if(objectList.Count == 0)
 				{
-					//通常モード
-					if(findMode != FIND_MODE.FAVORITE){
+					//通常モード、またはお気に入りで一周し直しても見つからないとき
+					if(findMode != FIND_MODE.FAVORITE || accessNum != 0){
 
 						if(accessNum == 0)//1度目ならば
 						{
@@ -1113,7 +1113,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 					else
 					{
 						//１周してきたとき
-						
+						accessNum = 1;
 						recommendStageTimeList = new List<string>(recommendStageList);
 						FindStageAsync(autoHide);
 					}

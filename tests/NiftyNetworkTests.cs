@@ -216,6 +216,18 @@ public class NiftyNetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void FindStage_FavouritesAllGone_FailsAndFreesTheAccess()
+	{
+		string a = Others("A");
+		On("me");
+		Choose(a);
+		EndGame(1, true, true);
+		Edit(Rows("StageList", "stageId", a)[0], "state", (int)NiftyNetwork.STATE_KIND.BAN);
+		var none = Find(NiftyNetwork.FIND_MODE.FAVORITE);
+		Assert.Equal((false, false, false), (none.success, mNet.GetAccessFlg(), mDialog.gameObject.activeSelf));
+	}
+
+	[Fact]
 	public void Job18_ReportAPlay_NextStageOrEndGame()
 	{
 		string a = Others("A"), b = Others("B");
