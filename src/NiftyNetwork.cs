@@ -2628,6 +2628,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 						//時間情報も更新しておく
 						StartClock(nowDateTime);
 
+						accessFlg = false;
+						if(autoHide)
+							accessDialog.Hide();
+
 						//コールバックが登録されていたら、成功した旨を返す
 						if(callbackTime != null){
 							
@@ -2640,10 +2644,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 							else{
 								returnTime.switchStage = true;//ステージ切り替え判定フラグ
 							}
-
-							accessFlg = false;
-							if(autoHide)
-								accessDialog.Hide();
 
 							callbackTime(returnTime);
 						}
@@ -2699,53 +2699,52 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 						if(autoHide)
 							accessDialog.Hide();
 						//サーバー情報の取得（バージョンの確認）
-						if(callbackServer != null){
-							returnServer.success = true;
-							returnServer.android = System.Convert.ToInt32(objectList[0]["android"]);
-							returnServer.ios = System.Convert.ToInt32(objectList[0]["iOS"]);
+						returnServer.success = true;
+						returnServer.android = System.Convert.ToInt32(objectList[0]["android"]);
+						returnServer.ios = System.Convert.ToInt32(objectList[0]["iOS"]);
 
-							string temp = System.Convert.ToString(objectList[0]["message"]);
-							string[] data = temp.Split('/');
-							if(!Define.IsEnglishLanguage()){
-								returnServer.message = data[0];
-							}
-							else{
-								returnServer.message = data[1];
-							}
-							
-							returnServer.state = System.Convert.ToInt32(objectList[0]["status"]);
-							returnServer.maxRanking = System.Convert.ToInt32(objectList[0]["maxRanking"]);
-							returnServer.yesterdayRankNum = -1;
-							returnServer.banId = System.Convert.ToString(objectList[0][BAN_ID]);
-
-							//現在時刻の更新
-							nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);
-
-							//デバッグ編集中であれば待ち時間がすぐに経過するように修正
-							if(debugTimeFlg)
-								nowDateTime = nowDateTime.Add(debugTime);
-
-							yesterdayDateTimeString = GetDateString(nowDateTime, false);
-							
-							
-							//時間情報も更新しておく
-							StartClock(nowDateTime);
-
-							//もしも昨日データを登録していなかったらランキングを取得する理由もないので返す
-							//報酬をもらっていたら返す
-							if(!CheckRegisteredYesterday(nowDateTime) || !GetRewardFlg(yesterdayDateTimeString)){
-								if(!CheckRegisteredYesterday(nowDateTime))
-									Debug.Log("昨日は登録していない");
-
-								if(!GetRewardFlg(yesterdayDateTimeString))
-									Debug.Log("既に報酬を受け取っている ");
-
-								callbackServer(returnServer);
-								accessFlg = false;
-								return;
-							}
-							
+						string temp = System.Convert.ToString(objectList[0]["message"]);
+						string[] data = temp.Split('/');
+						if(!Define.IsEnglishLanguage()){
+							returnServer.message = data[0];
 						}
+						else{
+							returnServer.message = data[1];
+						}
+						
+						returnServer.state = System.Convert.ToInt32(objectList[0]["status"]);
+						returnServer.maxRanking = System.Convert.ToInt32(objectList[0]["maxRanking"]);
+						returnServer.yesterdayRankNum = -1;
+						returnServer.banId = System.Convert.ToString(objectList[0][BAN_ID]);
+
+						//現在時刻の更新
+						nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);
+
+						//デバッグ編集中であれば待ち時間がすぐに経過するように修正
+						if(debugTimeFlg)
+							nowDateTime = nowDateTime.Add(debugTime);
+
+						yesterdayDateTimeString = GetDateString(nowDateTime, false);
+						
+						
+						//時間情報も更新しておく
+						StartClock(nowDateTime);
+
+						//もしも昨日データを登録していなかったらランキングを取得する理由もないので返す
+						//報酬をもらっていたら返す
+						if(!CheckRegisteredYesterday(nowDateTime) || !GetRewardFlg(yesterdayDateTimeString)){
+							if(!CheckRegisteredYesterday(nowDateTime))
+								Debug.Log("昨日は登録していない");
+
+							if(!GetRewardFlg(yesterdayDateTimeString))
+								Debug.Log("既に報酬を受け取っている ");
+
+							if(callbackServer != null)
+								callbackServer(returnServer);
+							accessFlg = false;
+							return;
+						}
+						
 
 						string nowDateMonthString = "2016/01";
 						string beforeDateMonthString = "2016/01";
@@ -2799,9 +2798,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 								if(autoHide)
 									accessDialog.Hide();
 
+								returnServer.success = true;
+								returnServer.yesterdayRankNum = count + 1;
 								if(callbackServer != null){
-									returnServer.success = true;
-									returnServer.yesterdayRankNum = count + 1;
 									callbackServer(returnServer);
 									accessFlg = false;
 									Debug.Log("yesterdayRankNum:-----------" + returnServer.yesterdayRankNum);

@@ -375,6 +375,22 @@ public class NiftyNetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void ServerAndTime_WithNoCallback_ApplyAndFreeTheAccess()
+	{
+		Edit(ServerData(), "maxRanking", 50);
+		mNet.CallServer();
+		Assert.True(Host.RunUntil(() => !mNet.GetAccessFlg(), 60));
+		Assert.Equal((true, 50, false), (mNet.returnServer.success, mNet.returnServer.maxRanking, mDialog.gameObject.activeSelf));
+		Assert.Equal(new DateTime(2024, 5, 31, 12, 0, 0), mNet.GetClock(), TimeSpan.FromMinutes(1));
+
+		NCMBStore.ClockOffset += TimeSpan.FromHours(1);
+		mNet.CallRetryTime();
+		Assert.True(Host.RunUntil(() => !mNet.GetAccessFlg(), 60));
+		Assert.False(mDialog.gameObject.activeSelf);
+		Assert.Equal(new DateTime(2024, 5, 31, 13, 0, 0), mNet.GetClock(), TimeSpan.FromMinutes(1));
+	}
+
+	[Fact]
 	public void Job22_SupportPointsFromTheServer()
 	{
 		var none = Await<NiftyNetwork.ReturnSupport>(cb => mNet.CallSupport(true, cb.Invoke));
