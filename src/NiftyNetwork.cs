@@ -2197,6 +2197,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 												callbackSendRank(returnSendRank);
 											}
 											accessFlg = false;
+											accessDialog.Hide();
 										}
 										else {
 											accessFlg = false;
@@ -2236,6 +2237,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 												callbackSendRank(returnSendRank);
 											}
 											accessFlg = false;
+											accessDialog.Hide();
 										}
 										else {
 
@@ -2389,6 +2391,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 									callbackGetRank(returnGetRank);
 								}
 								accessFlg = false;
+								accessDialog.Hide();
 							}
 							else {
 								//自分のデータを更新
@@ -2513,6 +2516,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 													returnGetRank.success = false;
 													callbackGetRank(returnGetRank);
 												}
+												accessDialog.Hide();
 											}
 											else {
 
