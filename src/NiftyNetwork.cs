@@ -2503,7 +2503,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 										//条件指定
 										findMyRank.WhereNotEqualTo(days + FIELD_DAYS, DEFAULT_RECORD);
 										findMyRank.WhereLessThan(days + FIELD_DAYS, myRank.record);
-										findMyRank.WhereEqualTo(FIELD_MONTH, nowDateMonthString);
+										findMyRank.WhereEqualTo(FIELD_MONTH, today ? nowDateMonthString : beforeDateMonthString);
 										//BAN
 										if(returnServer.banId != string.Empty)
 											findMyRank.WhereNotContainedIn(FIELD_CREATOR_ID, returnServer.banId.Split(','));
