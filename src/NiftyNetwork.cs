@@ -2703,52 +2703,54 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 						if(autoHide)
 							accessDialog.Hide();
 						//サーバー情報の取得（バージョンの確認）
-						returnServer.success = true;
-						returnServer.android = System.Convert.ToInt32(objectList[0]["android"]);
-						returnServer.ios = System.Convert.ToInt32(objectList[0]["iOS"]);
+						{
+							returnServer.success = true;
+							returnServer.android = System.Convert.ToInt32(objectList[0]["android"]);
+							returnServer.ios = System.Convert.ToInt32(objectList[0]["iOS"]);
 
-						string temp = System.Convert.ToString(objectList[0]["message"]);
-						string[] data = temp.Split('/');
-						if(!Define.IsEnglishLanguage()){
-							returnServer.message = data[0];
+							string temp = System.Convert.ToString(objectList[0]["message"]);
+							string[] data = temp.Split('/');
+							if(!Define.IsEnglishLanguage()){
+								returnServer.message = data[0];
+							}
+							else{
+								returnServer.message = data[1];
+							}
+							
+							returnServer.state = System.Convert.ToInt32(objectList[0]["status"]);
+							returnServer.maxRanking = System.Convert.ToInt32(objectList[0]["maxRanking"]);
+							returnServer.yesterdayRankNum = -1;
+							returnServer.banId = System.Convert.ToString(objectList[0][BAN_ID]);
+
+							//現在時刻の更新
+							nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);
+
+							//デバッグ編集中であれば待ち時間がすぐに経過するように修正
+							if(debugTimeFlg)
+								nowDateTime = nowDateTime.Add(debugTime);
+
+							yesterdayDateTimeString = GetDateString(nowDateTime, false);
+							
+							
+							//時間情報も更新しておく
+							StartClock(nowDateTime);
+
+							//もしも昨日データを登録していなかったらランキングを取得する理由もないので返す
+							//報酬をもらっていたら返す
+							if(!CheckRegisteredYesterday(nowDateTime) || !GetRewardFlg(yesterdayDateTimeString)){
+								if(!CheckRegisteredYesterday(nowDateTime))
+									Debug.Log("昨日は登録していない");
+
+								if(!GetRewardFlg(yesterdayDateTimeString))
+									Debug.Log("既に報酬を受け取っている ");
+
+								if(callbackServer != null)
+									callbackServer(returnServer);
+								accessFlg = false;
+								return;
+							}
+							
 						}
-						else{
-							returnServer.message = data[1];
-						}
-						
-						returnServer.state = System.Convert.ToInt32(objectList[0]["status"]);
-						returnServer.maxRanking = System.Convert.ToInt32(objectList[0]["maxRanking"]);
-						returnServer.yesterdayRankNum = -1;
-						returnServer.banId = System.Convert.ToString(objectList[0][BAN_ID]);
-
-						//現在時刻の更新
-						nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);
-
-						//デバッグ編集中であれば待ち時間がすぐに経過するように修正
-						if(debugTimeFlg)
-							nowDateTime = nowDateTime.Add(debugTime);
-
-						yesterdayDateTimeString = GetDateString(nowDateTime, false);
-						
-						
-						//時間情報も更新しておく
-						StartClock(nowDateTime);
-
-						//もしも昨日データを登録していなかったらランキングを取得する理由もないので返す
-						//報酬をもらっていたら返す
-						if(!CheckRegisteredYesterday(nowDateTime) || !GetRewardFlg(yesterdayDateTimeString)){
-							if(!CheckRegisteredYesterday(nowDateTime))
-								Debug.Log("昨日は登録していない");
-
-							if(!GetRewardFlg(yesterdayDateTimeString))
-								Debug.Log("既に報酬を受け取っている ");
-
-							if(callbackServer != null)
-								callbackServer(returnServer);
-							accessFlg = false;
-							return;
-						}
-						
 
 						string nowDateMonthString = "2016/01";
 						string beforeDateMonthString = "2016/01";
