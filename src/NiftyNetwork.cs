@@ -1087,8 +1087,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 				//エラー防止
 				if(objectList.Count == 0)
 				{
-					//通常モード
-					if(findMode != FIND_MODE.FAVORITE){
+					//通常モード、またはお気に入りで一周し直しても見つからないとき
+					if(findMode != FIND_MODE.FAVORITE || accessNum != 0){
 
 						if(accessNum == 0)//1度目ならば
 						{
@@ -1113,7 +1113,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 					else
 					{
 						//１周してきたとき
-						
+						accessNum = 1;
 						recommendStageTimeList = new List<string>(recommendStageList);
 						FindStageAsync(autoHide);
 					}
@@ -2197,6 +2197,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 												callbackSendRank(returnSendRank);
 											}
 											accessFlg = false;
+											accessDialog.Hide();
 										}
 										else {
 											accessFlg = false;
@@ -2236,6 +2237,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 												callbackSendRank(returnSendRank);
 											}
 											accessFlg = false;
+											accessDialog.Hide();
 										}
 										else {
 
@@ -2389,6 +2391,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 									callbackGetRank(returnGetRank);
 								}
 								accessFlg = false;
+								accessDialog.Hide();
 							}
 							else {
 								//自分のデータを更新
@@ -2500,7 +2503,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 										//条件指定
 										findMyRank.WhereNotEqualTo(days + FIELD_DAYS, DEFAULT_RECORD);
 										findMyRank.WhereLessThan(days + FIELD_DAYS, myRank.record);
-										findMyRank.WhereEqualTo(FIELD_MONTH, nowDateMonthString);
+										findMyRank.WhereEqualTo(FIELD_MONTH, today ? nowDateMonthString : beforeDateMonthString);
 										//BAN
 										if(returnServer.banId != string.Empty)
 											findMyRank.WhereNotContainedIn(FIELD_CREATOR_ID, returnServer.banId.Split(','));
@@ -2513,6 +2516,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 													returnGetRank.success = false;
 													callbackGetRank(returnGetRank);
 												}
+												accessDialog.Hide();
 											}
 											else {
 
@@ -2628,6 +2632,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 						//時間情報も更新しておく
 						StartClock(nowDateTime);
 
+						accessFlg = false;
+						if(autoHide)
+							accessDialog.Hide();
+
 						//コールバックが登録されていたら、成功した旨を返す
 						if(callbackTime != null){
 							
@@ -2640,10 +2648,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 							else{
 								returnTime.switchStage = true;//ステージ切り替え判定フラグ
 							}
-
-							accessFlg = false;
-							if(autoHide)
-								accessDialog.Hide();
 
 							callbackTime(returnTime);
 						}
@@ -2699,7 +2703,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 						if(autoHide)
 							accessDialog.Hide();
 						//サーバー情報の取得（バージョンの確認）
-						if(callbackServer != null){
+						{
 							returnServer.success = true;
 							returnServer.android = System.Convert.ToInt32(objectList[0]["android"]);
 							returnServer.ios = System.Convert.ToInt32(objectList[0]["iOS"]);
@@ -2740,7 +2744,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 								if(!GetRewardFlg(yesterdayDateTimeString))
 									Debug.Log("既に報酬を受け取っている ");
 
-								callbackServer(returnServer);
+								if(callbackServer != null)
+									callbackServer(returnServer);
 								accessFlg = false;
 								return;
 							}
@@ -2799,9 +2804,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 								if(autoHide)
 									accessDialog.Hide();
 
+								returnServer.success = true;
+								returnServer.yesterdayRankNum = count + 1;
 								if(callbackServer != null){
-									returnServer.success = true;
-									returnServer.yesterdayRankNum = count + 1;
 									callbackServer(returnServer);
 									accessFlg = false;
 									Debug.Log("yesterdayRankNum:-----------" + returnServer.yesterdayRankNum);

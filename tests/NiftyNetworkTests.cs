@@ -216,6 +216,18 @@ public class NiftyNetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void FindStage_FavouritesAllGone_FailsAndFreesTheAccess()
+	{
+		string a = Others("A");
+		On("me");
+		Choose(a);
+		EndGame(1, true, true);
+		Edit(Rows("StageList", "stageId", a)[0], "state", (int)NiftyNetwork.STATE_KIND.BAN);
+		var none = Find(NiftyNetwork.FIND_MODE.FAVORITE);
+		Assert.Equal((false, false, false), (none.success, mNet.GetAccessFlg(), mDialog.gameObject.activeSelf));
+	}
+
+	[Fact]
 	public void Job18_ReportAPlay_NextStageOrEndGame()
 	{
 		string a = Others("A"), b = Others("B");
@@ -360,6 +372,22 @@ public class NiftyNetworkTests : EngineTest
 		Assert.Equal(2, Server().yesterdayRankNum);
 		mNet.SetRewardFlg();
 		Assert.Equal(-1, Server().yesterdayRankNum);
+	}
+
+	[Fact]
+	public void ServerAndTime_WithNoCallback_ApplyAndFreeTheAccess()
+	{
+		Edit(ServerData(), "maxRanking", 50);
+		mNet.CallServer();
+		Assert.True(Host.RunUntil(() => !mNet.GetAccessFlg(), 60));
+		Assert.Equal((true, 50, false), (mNet.returnServer.success, mNet.returnServer.maxRanking, mDialog.gameObject.activeSelf));
+		Assert.Equal(new DateTime(2024, 5, 31, 12, 0, 0), mNet.GetClock(), TimeSpan.FromMinutes(1));
+
+		NCMBStore.ClockOffset += TimeSpan.FromHours(1);
+		mNet.CallRetryTime();
+		Assert.True(Host.RunUntil(() => !mNet.GetAccessFlg(), 60));
+		Assert.False(mDialog.gameObject.activeSelf);
+		Assert.Equal(new DateTime(2024, 5, 31, 13, 0, 0), mNet.GetClock(), TimeSpan.FromMinutes(1));
 	}
 
 	[Fact]
