@@ -1074,8 +1074,6 @@ public class Scene_Challenge:StateBaseClass {
 	void VideoAdAddHeartCallBack()
 	{
 		Debug.Log("動画視聴でハート回復コールバック");
-		//時点ポイント減らす
-		GameSaveData.ReduceGamePoint(100);
 		//ハート取得数設置
 		StageEditDataManager.SetHeartNum(StageEditDataManager.CHALLENGE_HEART_MAX);
 		//ハートが回復するダイアログ

@@ -247,8 +247,6 @@ public class Scene_EditMode : MonoBehaviour {
     /// ビデオ広告でハート回復時のコールバック.
     /// </summary>
     void VideoAdAddHeartCallBack() {
-        //ポイント消費処理
-        GameSaveData.ReduceGamePoint(100);
         //ハートを満タン回復
         StageEditDataManager.SetHeartNum(StageEditDataManager.CHALLENGE_HEART_MAX);
         SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.FULL_RECOVERY_HEART),gameObject,"FullRecoveryHeart",msgBoxW: (!Define.IsEnglishLanguage()) ? 625.0f : 600.0f);

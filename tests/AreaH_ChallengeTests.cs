@@ -187,12 +187,13 @@ public partial class AreaH_EditModeTests
 		Host.Run(1.5f);	// the first visit of the day refills the hearts
 		StageEditDataManager.SetHeartNum(0);
 
-		// no heart: a video refills them all
+		// no heart: a video refills them all, free
 		Hub.SendMessage("ClickChallenge");
 		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_VIDEO_AD), DialogText);
 		Close();
 		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.FULL_RECOVERY_HEART), DialogText);
 		Assert.Equal(StageEditDataManager.CHALLENGE_HEART_MAX, StageEditDataManager.GetHeartNum());
+		Assert.Equal(250, GameSaveData.GetGamePoint());
 		Close();
 
 		// no heart, no video: 100 points pay, refused when short

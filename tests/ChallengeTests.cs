@@ -327,7 +327,8 @@ public class ChallengeTests : EngineTest
 		Get<HeartListManager>(scene, "mHeartListManager").ReduceHeart(StageEditDataManager.CHALLENGE_HEART_MAX, false);
 		var dialog = SingletonCustom<Tk2dDialogManager>.Instance;
 
-		// a video refills the hearts
+		// a video refills the hearts, free
+		GameSaveData.SetGamePoint(250);
 		scene.ClickRetryButton();
 		ClickDialog(0);
 		Host.RunUntil(() => StageEditDataManager.GetHeartNum() > 0);
@@ -335,6 +336,7 @@ public class ChallengeTests : EngineTest
 		ClickDialog(0);
 		Host.Tick(2);
 		Assert.Equal(StageEditDataManager.CHALLENGE_HEART_MAX, StageEditDataManager.GetHeartNum());
+		Assert.Equal(250, GameSaveData.GetGamePoint());
 
 		// no video: 100 points pay, or a shortage is told
 		Get<HeartListManager>(scene, "mHeartListManager").ReduceHeart(StageEditDataManager.CHALLENGE_HEART_MAX, false);
