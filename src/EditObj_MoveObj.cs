@@ -61,10 +61,9 @@ public class EditObj_MoveObj :PingPongEventObject
 
 	void Move()
 	{
+		prevPosition = target.position;	// 止まっている間の移動量は0
 		if(isStop)return;
 		if(SleepOnAwake)return;
-
-		prevPosition = target.position;
 
 		countTime += Time.deltaTime;
 		float time = countTime / SectionTime;

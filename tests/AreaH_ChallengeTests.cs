@@ -287,11 +287,18 @@ public partial class AreaH_EditModeTests
 		Assert.Equal(StageEditDataManager.EFFECT_COLOR[2], Gimmick<EditObj_SwitchEffect>().GetComponent<ParticleSystem>().startColor);
 
 		// the platform goes to the far end of its path and back
-		var platform = Gimmick<EditObj_MoveObj>().transform.Find("Platform");
+		var mover = Gimmick<EditObj_MoveObj>();
+		var platform = mover.transform.Find("Platform");
 		float start = platform.position.x, far = start;
 		for (int i = 0; i < 120; i++) { Host.Tick(); far = Mathf.Max(far, platform.position.x); }
 		Assert.InRange(far - start, 2 * G - 3, 2 * G);
 		Assert.True(platform.position.x < far - G);
+		// stopped, it no longer moves the ball resting on it
+		var ballCollider = ball.GetComponent<Collider2D>();
+		mover.isStop = true;
+		var rest = ball.transform.position;
+		for (int i = 0; i < 5; i++) { Host.Tick(); mover.SendMessage("OnCollisionStay2D", new Collision2D(ballCollider)); }
+		Assert.Equal(rest, ball.transform.position);
 
 		// the piston pushes out along its length; the cross turns
 		Assert.InRange(Gimmick<EditObj_PistonBlock>().transform.localScale.x, 0.31f, 2.3f);
@@ -299,7 +306,6 @@ public partial class AreaH_EditModeTests
 
 		// the fall bar drops once the ball has stayed on it
 		var fall = Gimmick<EditObj_FallBar>();
-		var ballCollider = ball.GetComponent<Collider2D>();
 		for (int i = 0; i < 20; i++) { fall.SendMessage("OnTriggerStay2D", ballCollider); Host.Tick(); }
 		Assert.Null(fall.GetComponent<Rigidbody2D>());
 		for (int i = 0; i < 20; i++) { fall.SendMessage("OnTriggerStay2D", ballCollider); Host.Tick(); }
