@@ -122,8 +122,8 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 			case DIALOG_TYPE.NAME_EDIT:
 				// 英語モードは文字サイズ小さく
 				if( Define.IsEnglishLanguage() == true ){
-					for( int i=0;i<mDialogTextComplete.Length;i++ ){
-						mDialogTextComplete[i].characterSize = 9;
+					for( int i=0;i<mDialogTextNameEdit.Length;i++ ){
+						mDialogTextNameEdit[i].characterSize = 9;
 					}
 				}
 				mDialog = mNameEditDialog;
