@@ -39,6 +39,7 @@ public class EditObj_BallLight : MonoBehaviour {
 			if( CalcManager.Length( _col.contacts[i].point, mRigidBody.position ) < mCollider.radius * 0.8f ) {
 				// 速度反転
 				mRigidBody.velocity	*= -1.0f;
+				break;	// 1回の衝突で反転は1度だけ
 			}
 		}
 	}
