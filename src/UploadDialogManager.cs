@@ -68,6 +68,7 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 	/// Escape reports as No.
 	/// </summary>
 	private bool			mYesSelectFlg;				// true:Yesを押して終了　false:No
+	private bool			mCloseFlg;					// true:閉じる処理中(二重に閉じない)
 
 	// ダイアログを閉じる
 	IEnumerator _CloseDialog()
@@ -159,6 +160,7 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 
 		// ボタン操作はしてないので、No判定
 		mYesSelectFlg = false;
+		mCloseFlg = false;
 
 		// タッチガードを有効化
 		mTouchGuard.SetActive( true );
@@ -167,8 +169,7 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 	// Yesボタンを押したとき
 	void ClickYesButton()
 	{
-		// The flag is set before the name is checked; a rejected name leaves this dialog open.
-		mYesSelectFlg = true;
+		// The flag is set only when Yes closes the dialog; a rejected name leaves this dialog open.
 
 		// 名前編集ダイアログのみYESボタンを押したときのチェックを行う
 		switch(mDialogType){
@@ -180,10 +181,12 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 				} else if( IsCheckSpaceOnly() == true ){
 					Tk2dDialogManager.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_NONBLANK_CHARACTER), null, string.Empty, -1, -250, -1, -1, false);
 				} else {
+					mYesSelectFlg = true;
 					CloseDialog();
 				}
 				break;
 			case DIALOG_TYPE.COMPLETE:
+				mYesSelectFlg = true;
 				CloseDialog ();
 				break;
 		}
@@ -219,6 +222,8 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 	/// </summary>
 	private void CloseDialog()
 	{
+		if( mCloseFlg == true ) return;
+		mCloseFlg = true;
 		DialogContract();
 		StartCoroutine(DialogClose());
 	}
@@ -237,6 +242,7 @@ public class UploadDialogManager : SingletonCustom<UploadDialogManager>
 
 		Debug.Log ("DialogClose");
 		mDialog.gameObject.SetActive ( false );
+		mDialog.transform.Translate( 0,-250,0,Space.Self );	// 表示時のずらしを戻す
 		mTouchBlock.SetActive ( false );
 
 		// スケール0に今すぐになる

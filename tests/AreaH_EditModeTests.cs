@@ -392,12 +392,15 @@ public partial class AreaH_EditModeTests : EngineTest
 	}
 
 	[Fact]
-	public void UploadNameDialog_RefusesEmptyAndBlankNames()
+	public void UploadNameDialog_RefusesEmptyAndBlankNames_ClosesOnceInPlace()
 	{
 		Start();
 		var upload = UploadDialog(null);
 		string named = null;
-		upload.OpenDialog("Old name", n => named = n, UploadDialogManager.DIALOG_TYPE.NAME_EDIT);
+		int calls = 0;
+		upload.OpenDialog("Old name", n => { named = n; calls++; }, UploadDialogManager.DIALOG_TYPE.NAME_EDIT);
+		var dialog = upload.transform.Find("mNameEditDialog");
+		var shown = dialog.localPosition;
 		var typed = upload.transform.Find("NameInput/Text").GetComponent<Text>();
 		foreach (var (name, refusal) in new[] { ("", TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_CHARACTER), (" \u3000 ", TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_NONBLANK_CHARACTER) })
 		{
@@ -409,11 +412,21 @@ public partial class AreaH_EditModeTests : EngineTest
 			Host.Run(1);
 			Assert.True(upload.IsShow());
 		}
+		// No after a refused name: nothing is named
+		upload.SendMessage("ClickNoButton");
+		Host.Run(1);
+		Assert.False(upload.IsShow());
+		Assert.Equal(0, calls);
+
+		// opened again in the same place; Escape while it shrinks after Yes does not close it twice
+		upload.OpenDialog("Old name", n => { named = n; calls++; }, UploadDialogManager.DIALOG_TYPE.NAME_EDIT);
+		Assert.Equal(shown, dialog.localPosition);
 		typed.text = "My stage";
 		Host.Tick();
 		upload.SendMessage("ClickYesButton");
+		Host.PressKey(KeyCode.Escape);
 		Host.Run(1);
 		Assert.False(upload.IsShow());
-		Assert.Equal("My stage", named);
+		Assert.Equal(("My stage", 1), (named, calls));
 	}
 }
