@@ -187,12 +187,13 @@ public partial class AreaH_EditModeTests
 		Host.Run(1.5f);	// the first visit of the day refills the hearts
 		StageEditDataManager.SetHeartNum(0);
 
-		// no heart: a video refills them all
+		// no heart: a video refills them all, free
 		Hub.SendMessage("ClickChallenge");
 		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_VIDEO_AD), DialogText);
 		Close();
 		Assert.Equal(Text(TextData.DIALOG_TEXT_TYPE.FULL_RECOVERY_HEART), DialogText);
 		Assert.Equal(StageEditDataManager.CHALLENGE_HEART_MAX, StageEditDataManager.GetHeartNum());
+		Assert.Equal(250, GameSaveData.GetGamePoint());
 		Close();
 
 		// no heart, no video: 100 points pay, refused when short
@@ -286,11 +287,18 @@ public partial class AreaH_EditModeTests
 		Assert.Equal(StageEditDataManager.EFFECT_COLOR[2], Gimmick<EditObj_SwitchEffect>().GetComponent<ParticleSystem>().startColor);
 
 		// the platform goes to the far end of its path and back
-		var platform = Gimmick<EditObj_MoveObj>().transform.Find("Platform");
+		var mover = Gimmick<EditObj_MoveObj>();
+		var platform = mover.transform.Find("Platform");
 		float start = platform.position.x, far = start;
 		for (int i = 0; i < 120; i++) { Host.Tick(); far = Mathf.Max(far, platform.position.x); }
 		Assert.InRange(far - start, 2 * G - 3, 2 * G);
 		Assert.True(platform.position.x < far - G);
+		// stopped, it no longer moves the ball resting on it
+		var ballCollider = ball.GetComponent<Collider2D>();
+		mover.isStop = true;
+		var rest = ball.transform.position;
+		for (int i = 0; i < 5; i++) { Host.Tick(); mover.SendMessage("OnCollisionStay2D", new Collision2D(ballCollider)); }
+		Assert.Equal(rest, ball.transform.position);
 
 		// the piston pushes out along its length; the cross turns
 		Assert.InRange(Gimmick<EditObj_PistonBlock>().transform.localScale.x, 0.31f, 2.3f);
@@ -298,7 +306,6 @@ public partial class AreaH_EditModeTests
 
 		// the fall bar drops once the ball has stayed on it
 		var fall = Gimmick<EditObj_FallBar>();
-		var ballCollider = ball.GetComponent<Collider2D>();
 		for (int i = 0; i < 20; i++) { fall.SendMessage("OnTriggerStay2D", ballCollider); Host.Tick(); }
 		Assert.Null(fall.GetComponent<Rigidbody2D>());
 		for (int i = 0; i < 20; i++) { fall.SendMessage("OnTriggerStay2D", ballCollider); Host.Tick(); }
