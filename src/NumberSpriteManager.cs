@@ -259,7 +259,7 @@ public class NumberSpriteManager : MonoBehaviour
 						{
 							return base.transform.position;
 						}
-						return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i].transform.position) / 2f;
+						return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i - 1].transform.position) / 2f;
 					}
 					if (i == mSprite.Length - 1)
 					{
