@@ -71,10 +71,10 @@ public class PositionTrigger : MonoBehaviour
 		}
 
 		// 発生していたら発生フラグが指定値分移動しているかをチェックしトリガーを再開発
-		if (m_occured)
+		else if (m_occured)
 		{
-			// This check runs in the same call as the trigger. If the position already passes it,
-			// the flag clears at once and a position that still matches fires again next frame.
+			// This check runs only while the position does not match, so a position that stays
+			// on the trigger fires once, even with a zero threshold.
 			// Example: a threshold of (2,0,0) and position (-2.5,1,0) give abs (2.5,1,0), which
 			// re-arms the trigger.
 			Vector3 abs = MathfExtensions.AbsVector3(_position);
@@ -96,14 +96,14 @@ public class PositionTrigger : MonoBehaviour
 	/// <param name="_tolerance"></param>
 	/// <param name="and"></param>
 	/// <returns></returns>
-	private bool EqualsPosition(Vector3 _value1, Vector3 _value2, Vector3 _tolerance, bool and = false)
+	private bool EqualsPosition(Vector3 _value1, Vector3 _value2, Vector3 _tolerance, bool and = true)
 	{
 		bool xJudele = Mathf.Abs(_value1.x - _value2.x) <= _tolerance.x;
 		bool yJudele = Mathf.Abs(_value1.y - _value2.y) <= _tolerance.y;
 		bool zJudele = Mathf.Abs(_value1.z - _value2.z) <= _tolerance.z;
 		
-		// With the default and = false, one axis within tolerance is enough. Example: trigger
-		// (5,0,0), tolerance (0.1,0,0) and position (5.05,3,0) match on x alone.
+		// With the default and = true, every axis must be within its tolerance. Example: trigger
+		// (5,0,0), tolerance (0.1,0,0) and position (5.05,3,0) do not match, as y is 3 away.
 		return (and) ? (xJudele && yJudele && zJudele) : (xJudele || yJudele || zJudele);
 	}
 
