@@ -436,6 +436,11 @@ public class TextData
 																"https://play.google.com/store/apps/details?id=jp.co.dravito.lormerio.worldspin&hl=en",
 																"https://play.google.com/store/apps/details?id=jp.co.dravito.lormerio.worldspin&hl=en"
 															},
+															{	// ◆共有時tweetテキスト：作成した新しい世界
+																"挑戦！ 新ステージをアップロード！",
+																"Check it out! I uploaded a new stage!",
+																"Check it out! I uploaded a new stage!"
+															},
 														};
 
 	// 利用規約テキスト
