@@ -119,7 +119,7 @@ public class TextData
 																},
 																{	// ◆ハートが不足しています、動画を視聴してハートを全回復しますか
 																	$"ハートが不足しています" + System.Environment.NewLine + "動画を視聴してハートを" + System.Environment.NewLine + "全回復しますか？",
-																	$"Not enough hearts.{System.Environment.NewLine}Watch a video to{System.Environment.NewLine}points?",
+																	$"Not enough hearts.{System.Environment.NewLine}Watch a video to{System.Environment.NewLine}refill your hearts?",
 																	"100P 획득!!"
 																},
 																{	// ◆ハートを全回復しました
