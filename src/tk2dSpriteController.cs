@@ -114,7 +114,7 @@ public class tk2dSpriteController : MonoBehaviour
 
 	public void SetScale(Vector2 scale)
 	{
-		Sprite.scale = scale;
+		SetScale(scale.x, scale.y);
 	}
 
 	// CollectionDataの入れ替え
