@@ -187,6 +187,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		{
 			mBgmObjs[(int)_bgmIndex].audio.time = _setTime;
 			mBgmObjs[(int)_bgmIndex].audio.volume = _volume;
+			mBgmObjs[(int)_bgmIndex].audio.pitch = _pitch;
 			mBgmObjs[(int)_bgmIndex].audio.Play();
 			mBgmObjs[(int)_bgmIndex].audio.loop = _loop;
 		}
