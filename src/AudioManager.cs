@@ -215,7 +215,14 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mSeObjs[(int)_seIndex].audio.time = _setTime;
 			mSeObjs[(int)_seIndex].audio.volume = _volume;
 			mSeObjs[(int)_seIndex].audio.pitch = _pitch;
-			mSeObjs[(int)_seIndex].audio.PlayOneShot(mSeObjs[(int)_seIndex].audio.clip);
+			if (_loop || _setTime > 0f)
+			{
+				mSeObjs[(int)_seIndex].audio.Play();
+			}
+			else
+			{
+				mSeObjs[(int)_seIndex].audio.PlayOneShot(mSeObjs[(int)_seIndex].audio.clip);
+			}
 			mSeObjs[(int)_seIndex].audio.loop = _loop;
 		}
 		else
