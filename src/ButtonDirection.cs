@@ -57,6 +57,7 @@ public class ButtonDirection : MonoBehaviour {
         iTween.MoveTo( gameObject, iTween.Hash(
             iTween.PARAM_LIST.X, mDefPos.x + FROM_POS.x,
             iTween.PARAM_LIST.Y, mDefPos.y + FROM_POS.y,
+            iTween.PARAM_LIST.IS_LOCAL, IS_LOCAL,
             iTween.PARAM_LIST.TIME, 0.0f )
         );
 
