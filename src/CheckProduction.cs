@@ -26,6 +26,7 @@ public class CheckProduction : MonoBehaviour
 
 	private void OnEnable()
 	{
+		mProductionIntervalTime = mStartIntercal;
 		for( int i = 0; i < mCheckText . Length; i++ )
 		{
 			iTween.MoveTo( mCheckText[ i ] . gameObject , iTween.Hash( iTween.PARAM_LIST.IS_LOCAL , true , iTween.PARAM_LIST.Y , 0 , iTween.PARAM_LIST.TIME , 0 ) );
