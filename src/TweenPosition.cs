@@ -1,7 +1,7 @@
 /*
  * Moves this object's localPosition from m_StartPosition to m_EndPosition over m_TweenTime seconds
  * after m_Delay, timed on Time.timeSinceLevelLoad from the call to Play. Unlike TweenColor, Play
- * does not re-enable the component, and Pause and Resume only switch the state flag.
+ * does not re-enable the component. Time spent paused does not count: Resume moves the start on by it.
  */
 using UnityEngine;
 
@@ -92,9 +92,13 @@ public class TweenPosition : MonoBehaviour {
 	//================================================
 	public void Resume()
 	{
-		// Elapsed time keeps counting while paused, so Resume jumps the object forward.
+		// startTime holds the start less the pause time (see Pause), so adding now moves the
+		// start on by the time spent paused.
 		if (m_PlayState == State.Pause)
+		{
+			startTime		+= Time.timeSinceLevelLoad;
 			m_PlayState	= State.Play;
+		}
 	}
 
 	//================================================
@@ -103,6 +107,9 @@ public class TweenPosition : MonoBehaviour {
 	public void Pause()
 	{
 		if (m_PlayState == State.Play)
+		{
+			startTime		-= Time.timeSinceLevelLoad;
 			m_PlayState		= State.Pause;
+		}
 	}
 }
