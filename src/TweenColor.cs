@@ -2,8 +2,8 @@
  * Fades the colour of a TextMesh, tk2dSprite or tk2dSlicedSprite on m_target, chosen by m_type,
  * from m_StartColor to m_EndColor over m_TweenTime seconds after m_Delay. Start caches the chosen
  * component. Play records the start on Time.timeSinceLevelLoad, and Update derives progress from
- * that clock instead of adding up frame times. Pause and Resume only gate Update, and Reset
- * restores the start colour and stops.
+ * that clock instead of adding up frame times. Pause and Resume gate Update, and time spent paused
+ * does not count. Reset restores the start colour and stops.
  */
 using UnityEngine;
 
@@ -163,10 +163,13 @@ public class TweenColor : MonoBehaviour {
 	//================================================
 	public void Resume()
 	{
-		// startTime is not moved, so time spent paused still counts and the colour jumps forward
-		// on Resume.
+		// startTime holds the start less the pause time (see Pause), so adding now moves the
+		// start on by the time spent paused.
 		if (m_PlayState == State.Pause)
+		{
+			startTime		+= Time.timeSinceLevelLoad;
 			m_PlayState	= State.Play;
+		}
 	}
 
 	//================================================
@@ -175,7 +178,10 @@ public class TweenColor : MonoBehaviour {
 	public void Pause()
 	{
 		if (m_PlayState == State.Play)
+		{
+			startTime		-= Time.timeSinceLevelLoad;
 			m_PlayState		= State.Pause;
+		}
 	}
 
 	//================================================
