@@ -119,7 +119,7 @@ public class TextData
 																},
 																{	// ◆ハートが不足しています、動画を視聴してハートを全回復しますか
 																	$"ハートが不足しています" + System.Environment.NewLine + "動画を視聴してハートを" + System.Environment.NewLine + "全回復しますか？",
-																	$"Not enough hearts.{System.Environment.NewLine}Watch a video to{System.Environment.NewLine}points?",
+																	$"Not enough hearts.{System.Environment.NewLine}Watch a video to{System.Environment.NewLine}refill your hearts?",
 																	"100P 획득!!"
 																},
 																{	// ◆ハートを全回復しました
@@ -435,6 +435,11 @@ public class TextData
 																"https://play.google.com/store/apps/details?id=jp.co.dravito.lormerio.worldspin&hl=jp",
 																"https://play.google.com/store/apps/details?id=jp.co.dravito.lormerio.worldspin&hl=en",
 																"https://play.google.com/store/apps/details?id=jp.co.dravito.lormerio.worldspin&hl=en"
+															},
+															{	// ◆共有時tweetテキスト：作成した新しい世界
+																"挑戦！ 新ステージをアップロード！",
+																"Check it out! I uploaded a new stage!",
+																"Check it out! I uploaded a new stage!"
 															},
 														};
 
