@@ -460,6 +460,8 @@ public class ScreenShotManager : MonoBehaviour
 		// false while the capture is running.
 		mCompleteScreeShot = false;
 		
+		if( mScreenShotTextrue != null ){ Destroy( mScreenShotTextrue ); }
+
 		if( _width > 0 || _height > 0 )
 		{
 			// Either size given replaces only that side; ShowScreenShot(true, 540) on a 1080x1920

@@ -407,9 +407,11 @@ public partial class AreaETests : EngineTest
 		Assert.Contains("SocialConnector.Share: my stage | http://store | " + saved, Host.Log);
 		Assert.False(shot.IsShowDialog());
 
-		// the back key closes the dialog without sharing
+		// the back key closes the dialog without sharing; the new capture frees the one it replaces
+		var first = Field<Texture2D>(shot, "mScreenShotTextrue");
 		shot.ShowScreenShot(true);
 		Host.RunUntil(() => shot.IsCompleteScreeShot());
+		Assert.True(first == null);
 		Host.PressKey(KeyCode.Escape);
 		Host.Tick(2);
 		Assert.False(shot.IsShowDialog());
