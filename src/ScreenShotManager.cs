@@ -516,8 +516,7 @@ public class ScreenShotManager : MonoBehaviour
 
 		//最後に変更後のを持ってきて入れ替える.
 		mScreenShotObject.SetActive( _flg );
-		// The dialog is turned on in both branches; only the image object follows _flg.
-		mDialogObject.SetActive( true );
+		mDialogObject.SetActive( _flg );
 
 		// Set last so callers polling IsCompleteScreeShot see true only after the texture and
 		// scale are in place.
