@@ -349,7 +349,11 @@ public class ScreenShotManager : MonoBehaviour
 	/// </summary>
 	public	void ScanMedia( string _path , string ImageFormat = "PNG" )
 	{
-		
+		if (Application.platform != RuntimePlatform.Android)
+		{
+			return;
+		}
+
 		//本処理で走査にいく.
 		//2014	06/12 - Android - OK.
 		//		06/12 - iPhone iPad get error			null .
