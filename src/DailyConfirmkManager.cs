@@ -130,11 +130,10 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 			Debug.Log("経過時間 = " + (mCheckTimeSpan.Ticks/10000 / 1000f / 60f / 60f));
 			Debug.Log("今回引いた時刻 = " + ((mStandardTime.Hour*HOUR_CONVERT_MILLISECONDS + mCheckTimeSpan.Ticks/10000) / 1000f / 60f / 60f));
 		}
-		// Ticks/10000 converts to milliseconds, and Hour + 1 rounds the saved time up to the next
-		// hour, ignoring minutes. For example, a reward at 22:10 gives 23 * 3,600,000 =
-		// 82,800,000. One more hour of uptime adds 3,600,000, reaching 86,400,000, which equals
-		// TIME_ON_THE_DAY, so it returns true.
-		if((mStandardTime.Hour + 1) * HOUR_CONVERT_MILLISECONDS + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY)
+		// Ticks/10000 converts to milliseconds. For example, a reward at 22:10 gives 79,800,000;
+		// it returns true once the uptime since then reaches 6,600,000 (1 h 50 min), at midnight,
+		// when the sum reaches TIME_ON_THE_DAY.
+		if(mStandardTime.TimeOfDay.Ticks/10000 + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY)
 		{
 			if(DEBUG)
 			{Debug.Log("日付が変わったので引く");}

@@ -435,11 +435,11 @@ public partial class AreaETests : EngineTest
 		PlayerPrefs.SetString("PREF_STANDARD_TIME", nine.ToBinary().ToString());
 		Set(daily, "DEBUG_OPERATION_TIME", 1000 + HOUR);
 		Assert.False(daily.IsDayPasses());
-		// 14 hours on, the next day has begun; the new standard time moves by the uptime
-		Set(daily, "DEBUG_OPERATION_TIME", 1000 + 14 * HOUR);
+		// 15 hours on, the next day has begun; the new standard time moves by the uptime
+		Set(daily, "DEBUG_OPERATION_TIME", 1000 + 15 * HOUR);
 		Assert.True(daily.IsDayPasses());
 		daily.DataUpdate();
-		Assert.Equal(nine.AddHours(14), daily.GetStandardTime());
+		Assert.Equal(nine.AddHours(15), daily.GetStandardTime());
 
 		// after a device restart (uptime below the saved one) the wall clock decides
 		Set(daily, "DEBUG_OPERATION_TIME", 500);
