@@ -102,7 +102,7 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 		}
 		// Current uptime below the saved uptime means the device restarted or the counter wrapped.
 		// In that case elapsed uptime is meaningless, so the check falls back on the uptime alone
-		// or on the wall-clock gap.
+		// or on the wall-clock date.
 		if(mOperationTime.Ticks - mOperationTimeOld.Ticks < 0)
 		{
 			//	再起動したことを認識
@@ -113,7 +113,7 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 				return true;
 			}
 
-			if((DateTime.Now - mStandardTime).Days >= 1)
+			if((DateTime.Now.Date - mStandardTime.Date).Days >= 1)
 			{
 				if(DEBUG)
 				{Debug.Log("前回引いた日から１日が経過した");}

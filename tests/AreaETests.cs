@@ -443,7 +443,7 @@ public partial class AreaETests : EngineTest
 
 		// after a device restart (uptime below the saved one) the wall clock decides
 		Set(daily, "DEBUG_OPERATION_TIME", 500);
-		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Now.AddHours(-2).ToBinary().ToString());
+		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Today.ToBinary().ToString());
 		Assert.False(daily.IsDayPasses());
 		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Now.AddDays(-1).AddMinutes(-1).ToBinary().ToString());
 		Assert.True(daily.IsDayPasses());
