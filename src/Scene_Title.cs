@@ -295,7 +295,7 @@ public class Scene_Title : MonoBehaviour {
     //ボール選択ボタンを押した場合
     public void ClickBallSelectButton()
     {
-        if ( SingletonCustom<SceneManager>.Instance.GetFadeFlg() == true )
+        if( IsButtonActive() == false )
         {
             return;
         }
