@@ -102,7 +102,7 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 		}
 		// Current uptime below the saved uptime means the device restarted or the counter wrapped.
 		// In that case elapsed uptime is meaningless, so the check falls back on the uptime alone
-		// or on the wall-clock gap.
+		// or on the wall-clock date.
 		if(mOperationTime.Ticks - mOperationTimeOld.Ticks < 0)
 		{
 			//	再起動したことを認識
@@ -113,7 +113,7 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 				return true;
 			}
 
-			if((DateTime.Now - mStandardTime).Days >= 1)
+			if((DateTime.Now.Date - mStandardTime.Date).Days >= 1)
 			{
 				if(DEBUG)
 				{Debug.Log("前回引いた日から１日が経過した");}
@@ -130,11 +130,10 @@ public class DailyConfirmkManager : SingletonCustom<DailyConfirmkManager> {
 			Debug.Log("経過時間 = " + (mCheckTimeSpan.Ticks/10000 / 1000f / 60f / 60f));
 			Debug.Log("今回引いた時刻 = " + ((mStandardTime.Hour*HOUR_CONVERT_MILLISECONDS + mCheckTimeSpan.Ticks/10000) / 1000f / 60f / 60f));
 		}
-		// Ticks/10000 converts to milliseconds, and Hour + 1 rounds the saved time up to the next
-		// hour, ignoring minutes. For example, a reward at 22:10 gives 23 * 3,600,000 =
-		// 82,800,000. One more hour of uptime adds 3,600,000, reaching 86,400,000, which equals
-		// TIME_ON_THE_DAY, so it returns true.
-		if((mStandardTime.Hour + 1) * HOUR_CONVERT_MILLISECONDS + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY)
+		// Ticks/10000 converts to milliseconds. For example, a reward at 22:10 gives 79,800,000;
+		// it returns true once the uptime since then reaches 6,600,000 (1 h 50 min), at midnight,
+		// when the sum reaches TIME_ON_THE_DAY.
+		if(mStandardTime.TimeOfDay.Ticks/10000 + mCheckTimeSpan.Ticks/10000 >= TIME_ON_THE_DAY)
 		{
 			if(DEBUG)
 			{Debug.Log("日付が変わったので引く");}

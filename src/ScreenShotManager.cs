@@ -349,7 +349,11 @@ public class ScreenShotManager : MonoBehaviour
 	/// </summary>
 	public	void ScanMedia( string _path , string ImageFormat = "PNG" )
 	{
-		
+		if (Application.platform != RuntimePlatform.Android)
+		{
+			return;
+		}
+
 		//本処理で走査にいく.
 		//2014	06/12 - Android - OK.
 		//		06/12 - iPhone iPad get error			null .
@@ -460,6 +464,8 @@ public class ScreenShotManager : MonoBehaviour
 		// false while the capture is running.
 		mCompleteScreeShot = false;
 		
+		if( mScreenShotTextrue != null ){ Destroy( mScreenShotTextrue ); }
+
 		if( _width > 0 || _height > 0 )
 		{
 			// Either size given replaces only that side; ShowScreenShot(true, 540) on a 1080x1920
@@ -514,8 +520,7 @@ public class ScreenShotManager : MonoBehaviour
 
 		//最後に変更後のを持ってきて入れ替える.
 		mScreenShotObject.SetActive( _flg );
-		// The dialog is turned on in both branches; only the image object follows _flg.
-		mDialogObject.SetActive( true );
+		mDialogObject.SetActive( _flg );
 
 		// Set last so callers polling IsCompleteScreeShot see true only after the texture and
 		// scale are in place.

@@ -407,9 +407,11 @@ public partial class AreaETests : EngineTest
 		Assert.Contains("SocialConnector.Share: my stage | http://store | " + saved, Host.Log);
 		Assert.False(shot.IsShowDialog());
 
-		// the back key closes the dialog without sharing
+		// the back key closes the dialog without sharing; the new capture frees the one it replaces
+		var first = Field<Texture2D>(shot, "mScreenShotTextrue");
 		shot.ShowScreenShot(true);
 		Host.RunUntil(() => shot.IsCompleteScreeShot());
+		Assert.True(first == null);
 		Host.PressKey(KeyCode.Escape);
 		Host.Tick(2);
 		Assert.False(shot.IsShowDialog());
@@ -433,15 +435,15 @@ public partial class AreaETests : EngineTest
 		PlayerPrefs.SetString("PREF_STANDARD_TIME", nine.ToBinary().ToString());
 		Set(daily, "DEBUG_OPERATION_TIME", 1000 + HOUR);
 		Assert.False(daily.IsDayPasses());
-		// 14 hours on, the next day has begun; the new standard time moves by the uptime
-		Set(daily, "DEBUG_OPERATION_TIME", 1000 + 14 * HOUR);
+		// 15 hours on, the next day has begun; the new standard time moves by the uptime
+		Set(daily, "DEBUG_OPERATION_TIME", 1000 + 15 * HOUR);
 		Assert.True(daily.IsDayPasses());
 		daily.DataUpdate();
-		Assert.Equal(nine.AddHours(14), daily.GetStandardTime());
+		Assert.Equal(nine.AddHours(15), daily.GetStandardTime());
 
 		// after a device restart (uptime below the saved one) the wall clock decides
 		Set(daily, "DEBUG_OPERATION_TIME", 500);
-		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Now.AddHours(-2).ToBinary().ToString());
+		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Today.ToBinary().ToString());
 		Assert.False(daily.IsDayPasses());
 		PlayerPrefs.SetString("PREF_STANDARD_TIME", DateTime.Now.AddDays(-1).AddMinutes(-1).ToBinary().ToString());
 		Assert.True(daily.IsDayPasses());
