@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Area B: the player's save data, the edit-mode data and the ad manager (jobs 5-7).
-public class AreaB_SaveDataTests : EngineTest
+// The player's save data, the edit-mode data and the ad manager (jobs 5-7).
+public class SaveDataTests : EngineTest
 {
 	// Job 5: points, balls, stage clears, lanes, best times and the language are there after a restart.
 	[Fact]
