@@ -1,4 +1,4 @@
-// Area D: NiftyNetwork's jobs (15-24) run against the in-process backend (stubs/NCMB). Each device
+// NiftyNetwork's jobs (15-24) run against the in-process backend (stubs/NCMB). Each device
 // is its own save folder; the server is shared between them and fresh for each test.
 using System;
 using System.Collections.Generic;
