@@ -115,7 +115,7 @@ public class HeartListManager : MonoBehaviour
 						Destroy( mHeartHealEffect[ i ].gameObject );
 					}
 					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ) as HeartHealEffect ; //エフェクトを作成
-					mHeartHealEffect[ i ].transform.parent = this.transform; //親を設定
+					mHeartHealEffect[ i ].transform.parent = transform; //親を設定
 
 					mHeartHealEffect[ i ].mEffectNo = i;
 					mHeartHealEffect[ i ].Play ( false );
@@ -180,7 +180,7 @@ public class HeartListManager : MonoBehaviour
 						Destroy( mHeartHealEffect[ i ].gameObject );
 					}
 					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ) as HeartHealEffect ; //エフェクトを作成
-					mHeartHealEffect[ i ].transform.parent = this.transform; //親を設定
+					mHeartHealEffect[ i ].transform.parent = transform; //親を設定
 
 					mHeartHealEffect[ i ].mEffectNo = i; //現在のハート
 					mHeartHealEffect[ i ].Play ( true );

@@ -209,62 +209,62 @@ public class TestNetwork : MonoBehaviour {
 	private void GetMyStageData(){
 		stateText.text = "作ったステージを取得しています...";
 
-		SingletonCustom<NiftyNetwork>.Instance.CallGetMyStageData(true,new NiftyNetwork.CompleteMyStageData(this.CallbackGetStageData));
+		SingletonCustom<NiftyNetwork>.Instance.CallGetMyStageData(true,new NiftyNetwork.CompleteMyStageData(CallbackGetStageData));
 	}
 
 	private void SendMyStageData(int index){
 		stateText.text = "作ったステージを登録しています...";
 
 
-		SingletonCustom<NiftyNetwork>.Instance.CallSendMyStageData(index ,true,new NiftyNetwork.CompleteMyStageData(this.CallbackSendStageData));
+		SingletonCustom<NiftyNetwork>.Instance.CallSendMyStageData(index ,true,new NiftyNetwork.CompleteMyStageData(CallbackSendStageData));
 	}
 
 	public void FindRandomStage(){
 		stateText.text = "ランダムでステージを探しています...";
 	
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.RANDOM ,true, new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.RANDOM ,true, new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void FindRecommendStage(){
 		stateText.text = "おすすめのステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.RECOMMEND ,true,new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.RECOMMEND ,true,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void FindEasyStage(){
 		stateText.text = "簡単なステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.EASY,true, new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.EASY,true, new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void FindHardStage(){
 		stateText.text = "激ムズなステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.HARD ,true,new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.HARD ,true,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void FindNewStage(){
 		stateText.text = "新作ステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.NEW,true, new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.NEW,true, new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void FindFavoriteStage(){
 		stateText.text = "お気に入りステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.FAVORITE ,true,new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallFindStage(NiftyNetwork.FIND_MODE.FAVORITE ,true,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void ChooseStage(){
 		stateText.text = "指定してステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallChooseStage(ChooseStageId ,true, new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallChooseStage(ChooseStageId ,true, new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void ChallengeStage(){
 		stateText.text = "チャレンジステージを探しています...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallChallengeStage(true,new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallChallengeStage(true,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void NextStage(){
@@ -272,7 +272,7 @@ public class TestNetwork : MonoBehaviour {
 
 		SingletonCustom<NiftyNetwork>.Instance.UpdateNowBestTime("00:00.50");
 
-		SingletonCustom<NiftyNetwork>.Instance.CallNextStage(PlayNum ,ClearFlg, RecommendFlg , true ,new NiftyNetwork.CompleteOtherStageData(this.CallbackGetStage));
+		SingletonCustom<NiftyNetwork>.Instance.CallNextStage(PlayNum ,ClearFlg, RecommendFlg , true ,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
 	}
 
 	public void EndGame(){
@@ -280,25 +280,25 @@ public class TestNetwork : MonoBehaviour {
 		
 		SingletonCustom<NiftyNetwork>.Instance.UpdateNowBestTime("00:10.00");
 
-		SingletonCustom<NiftyNetwork>.Instance.CallEndGame(PlayNum ,ClearFlg, RecommendFlg , true ,new NiftyNetwork.CompleteOtherStageData(this.CallbackEndGame));
+		SingletonCustom<NiftyNetwork>.Instance.CallEndGame(PlayNum ,ClearFlg, RecommendFlg , true ,new NiftyNetwork.CompleteOtherStageData(CallbackEndGame));
 	}
 
 	public void SendRank(){
 		stateText.text = "ランクを送信中...";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallSendRank("たまごやき",34 , "00:03.40" , "なまえ" ,true , new NiftyNetwork.CompleteSendRank(this.CallbackSendRank));
+		SingletonCustom<NiftyNetwork>.Instance.CallSendRank("たまごやき",34 , "00:03.40" , "なまえ" ,true , new NiftyNetwork.CompleteSendRank(CallbackSendRank));
 	}
 
 	public void GetRank(){
 		stateText.text = "ランクを受信中..";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallGetRank(true ,true, new NiftyNetwork.CompleteGetRank(this.CallbackGetRank));
+		SingletonCustom<NiftyNetwork>.Instance.CallGetRank(true ,true, new NiftyNetwork.CompleteGetRank(CallbackGetRank));
 	}
 
 	public void Support(){
 		stateText.text = "サポートを受信中..";
 		
-		SingletonCustom<NiftyNetwork>.Instance.CallSupport(true ,new NiftyNetwork.CompleteSupport(this.CallbackSupport));
+		SingletonCustom<NiftyNetwork>.Instance.CallSupport(true ,new NiftyNetwork.CompleteSupport(CallbackSupport));
 	}
 
 	public void CallbackGetStageData(NiftyNetwork.MyStageData value){
