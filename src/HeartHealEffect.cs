@@ -21,7 +21,7 @@ public class HeartHealEffect : MonoBehaviour
         CalcManager.mCalcVector3.z = -10f;
         for (int i = 0; i < mMoveVec.Length; ++i)
         {
-            mHealEffect[i]        = (ParticleSystem)Instantiate(mHealEffectPref, mHealEffectAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
+            mHealEffect[i]        = Instantiate(mHealEffectPref, mHealEffectAnchor.position + CalcManager.mCalcVector3, Quaternion.identity);
             mHealEffect[i].transform.parent = mHealEffectAnchor;
         }
         mPlayTime   = PLAY_TIME;

@@ -114,7 +114,7 @@ public class HeartListManager : MonoBehaviour
 					{
 						Destroy( mHeartHealEffect[ i ].gameObject );
 					}
-					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ) as HeartHealEffect ; //エフェクトを作成
+					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ); //エフェクトを作成
 					mHeartHealEffect[ i ].transform.parent = transform; //親を設定
 
 					mHeartHealEffect[ i ].mEffectNo = i;
@@ -179,7 +179,7 @@ public class HeartListManager : MonoBehaviour
 					{
 						Destroy( mHeartHealEffect[ i ].gameObject );
 					}
-					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ) as HeartHealEffect ; //エフェクトを作成
+					mHeartHealEffect[ i ] = Instantiate( mHeartHealEffectPref, mHeart[ i ].transform.position, Quaternion.identity ); //エフェクトを作成
 					mHeartHealEffect[ i ].transform.parent = transform; //親を設定
 
 					mHeartHealEffect[ i ].mEffectNo = i; //現在のハート

@@ -2950,7 +2950,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 		float play_num_f = (float)play_num;
 		float clear_num_f = (float)clear_num;
 		
-		float play_rate = (float)clear_num_f / play_num_f;
+		float play_rate = clear_num_f / play_num_f;
 		play_rate *= 100f;
 
 		return play_rate;
