@@ -3186,10 +3186,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 		int heal = 0;
 
 		//日が変わったら回復できる状態になる
-		string tempString = DEFINE_CHALLENGE_PLAY_DAY;
-
-
-		string dayString = PlayerPrefs.GetString(tempString, new System.DateTime().ToString());
+		string dayString = PlayerPrefs.GetString(DEFINE_CHALLENGE_PLAY_DAY, new System.DateTime().ToString());
 		if(dayString != GetDateString(clockTime)){
 			PlayerPrefs.SetString(DEFINE_CHALLENGE_PLAY_DAY, GetDateString(clockTime));
 
@@ -3276,12 +3273,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 		Debug.Log("_time:" + _time);
 
 
-		string _DEFAULT_VALUE = DEFAULT_RECORD;
-
-		if( _time == _DEFAULT_VALUE){
+		if( _time == DEFAULT_RECORD){
 			return false;
 		}
-		else if( StageBestTime == _DEFAULT_VALUE){
+		else if( StageBestTime == DEFAULT_RECORD){
 			return true;
 		}
 		else{
@@ -3301,12 +3296,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	public bool isBestTimeNowData(string _time){
 		bool flg = false;
 
-		string _DEFAULT_VALUE = DEFAULT_RECORD;
-
-		if( _time == _DEFAULT_VALUE){
+		if( _time == DEFAULT_RECORD){
 			return false;
 		}
-		else if( NowStageBestTime == _DEFAULT_VALUE){
+		else if( NowStageBestTime == DEFAULT_RECORD){
 			return true;
 		}
 		else{
