@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using Xunit;
 using static MainScene;
 
-// Area F: the ranking entry dialog of the challenge scene, with the national-flag list (job 40).
-public class AreaF_RankingEntryTests : EngineTest
+// The ranking entry dialog of the challenge scene, with the national-flag list (job 40).
+public class RankingEntryTests : EngineTest
 {
 	const float ROW = 100;
 

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static MainScene;
 
-// Area F: the ball screen (jobs 35-37), built as its prefab holds it and entered from the title.
-public class AreaF_BallReleaseTests : EngineTest
+// The ball screen (jobs 35-37), built as its prefab holds it and entered from the title.
+public class BallReleaseTests : EngineTest
 {
 	static readonly string[] BALLS = { "WhiteBall", "StarBall", "FireBall" };
 	static readonly string[] NAMES = { "白玉", "星玉", "火玉" };

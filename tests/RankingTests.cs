@@ -6,8 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 using static MainScene;
 
-// Area F: the ranking screen (job 39), entered through SceneManager and run on the in-process backend.
-public class AreaF_RankingTests : EngineTest
+// The ranking screen (job 39), entered through SceneManager and run on the in-process backend.
+public class RankingTests : EngineTest
 {
 	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
 
@@ -83,7 +83,7 @@ public class AreaF_RankingTests : EngineTest
 	static Transform Row(int index) => Screen().Find("View/Content/" + index);
 
 	// the server's clock at noon of 31 May 2024 in Japan
-	public AreaF_RankingTests() { NCMBStore.ClockOffset = new DateTime(2024, 5, 31, 12, 0, 0).AddHours(-9) - DateTime.UtcNow; }
+	public RankingTests() { NCMBStore.ClockOffset = new DateTime(2024, 5, 31, 12, 0, 0).AddHours(-9) - DateTime.UtcNow; }
 
 	[Fact]
 	public void Job39_RankingList_WithMyRank_SwitchPeriod()

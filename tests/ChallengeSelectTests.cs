@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static MainScene;
 
-// Area F: the challenge stage select (job 38), built as its prefab holds it and entered from the title.
-public class AreaF_ChallengeSelectTests : EngineTest
+// The challenge stage select (job 38), built as its prefab holds it and entered from the title.
+public class ChallengeSelectTests : EngineTest
 {
 	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
 
