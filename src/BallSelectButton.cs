@@ -118,7 +118,7 @@ public class BallSelectButton : MonoBehaviour
 		Scene_Challenge.SetTrailFlg(m_TrailBall);
 
 		string str = ((Define.IsEnglishLanguage() || tk2dLocalizer.isDebug) ? m_EnglishBallName : m_BallName);
-		m_Target.SetBallGraph(this.name, str, m_BallRewardText, m_Price);
+		m_Target.SetBallGraph(name, str, m_BallRewardText, m_Price);
 		AudioManager.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_BALL_SELECT, false, 0.0f, 1f, 1f);
 	}
 
@@ -134,7 +134,7 @@ public class BallSelectButton : MonoBehaviour
 			m_LockSprite = transform.FindChild("Lock").gameObject;
 		}
 
-		int release = GameSaveData.GetBallRelease(this.name);
+		int release = GameSaveData.GetBallRelease(name);
 
 		// ボールを開放していなければ
 		if (release != 1)
@@ -187,7 +187,7 @@ public class BallSelectButton : MonoBehaviour
 			return;
 		}
 
-		if (!m_BallEffector.isPLay && (GameSaveData.GetBallRelease(this.name) == 1))
+		if (!m_BallEffector.isPLay && (GameSaveData.GetBallRelease(name) == 1))
 		{
 			if (baseSize < 0)
 			{

@@ -33,7 +33,7 @@ public class ChallengeSelect_Button : MonoBehaviour
 	private void Start()
 	{
 		DIRECTION_TIME += 0.025f * ( int.Parse( gameObject.name.Replace( NAME_BASE , string.Empty ) ) % 20 );
-		mDefLocalPos = this.transform.localPosition;
+		mDefLocalPos = transform.localPosition;
 
 		Init = true;
 
@@ -53,10 +53,10 @@ public class ChallengeSelect_Button : MonoBehaviour
 		mIntervalTime = ( !_delay ? 0 : 0.5f ) + 0.05f * (int.Parse( gameObject.name.Replace( NAME_BASE , string.Empty ) ) % 20);
 
 		iTween.MoveTo( gameObject , iTween.Hash( iTween.PARAM_LIST.IS_LOCAL , true , iTween.PARAM_LIST.Y , mDefLocalPos.y - 150 , iTween.PARAM_LIST.TIME , 0 ) );
-		this.transform.localPosition = mDefLocalPos;
-		CalcManager.mCalcVector3 = this.transform.localPosition;
+		transform.localPosition = mDefLocalPos;
+		CalcManager.mCalcVector3 = transform.localPosition;
 		CalcManager.mCalcVector3.y -= 150;
-		this.transform.localPosition = CalcManager.mCalcVector3;
+		transform.localPosition = CalcManager.mCalcVector3;
 		iTween.MoveTo( gameObject , iTween.Hash( iTween.PARAM_LIST.IS_LOCAL , true , iTween.PARAM_LIST.Y , mDefLocalPos.y , iTween.PARAM_LIST.TIME , DIRECTION_TIME , iTween.PARAM_LIST.DELAY , mIntervalTime , iTween.PARAM_LIST.EASE_TYPE , iTween.EaseType.easeOutBack ) );
 
 		mNum . SetAlpha( 0 );

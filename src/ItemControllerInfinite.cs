@@ -15,7 +15,7 @@ public class ItemControllerInfinite : UIBehaviour, IInfiniteScrollSetup {
 		infiniteScroll.onUpdateItem.AddListener(OnUpdateItem);
 
 		// movementTypeをUnrestrictedにすることで無限方向にスクロールされる
-		this.GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Unrestricted;
+		GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Unrestricted;
 	}
 
 	public void OnUpdateItem(int itemCount, GameObject obj)

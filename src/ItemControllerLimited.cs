@@ -18,7 +18,7 @@ public class ItemControllerLimited : UIBehaviour, IInfiniteScrollSetup {
 		infiniteScroll.onUpdateItem.AddListener(OnUpdateItem);
 
 		// movementTypeをClampedにすることで制限外にはスクロールできない
-		this.GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Clamped;
+		GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Clamped;
 
 		// スクロールバーの大きさを調整（ scrollrectのcontentの大きさを調整するだけ）
 		// sizeDelta = 高さ

@@ -14,7 +14,7 @@ public class ItemControllerLoop : UIBehaviour, IInfiniteScrollSetup {
 	public void OnPostSetupItems() {
 		// loopのItemControllerはOnPostSetupItems()とOnUpdateItem()両方で処理する
 
-		this.GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Unrestricted;
+		GetComponentInParent<UnityEngine.UI.ScrollRect>().movementType =  UnityEngine.UI.ScrollRect.MovementType.Unrestricted;
 		isSetuped = true;
 	}
 

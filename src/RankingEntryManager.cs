@@ -98,10 +98,10 @@ public class RankingEntryManager : MonoBehaviour
 			case DIALOG_TYPE.NATIONAL_FLAG: //国旗設定
 				if( mNationalFlagDialog == null ) //まだ参照が無ければ
 				{
-					CalcManager.mCalcVector3 = this.transform.position;
+					CalcManager.mCalcVector3 = transform.position;
 					CalcManager.mCalcVector3.z -= 15f;
 					mNationalFlagDialog = Instantiate( mNationalFlagDialogPref, CalcManager.mCalcVector3, Quaternion.identity ) as NFDialogManager;
-					mNationalFlagDialog.transform.parent = this.transform;
+					mNationalFlagDialog.transform.parent = transform;
 
 					mNationalFlagDialog.SetCallBack( ClickOkButton );
 				}
@@ -285,14 +285,14 @@ public class RankingEntryManager : MonoBehaviour
 		//名前がなし
 		if ( _name.Length == 0 )
 		{
-			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_CHARACTER ) , this.gameObject , "OpenDialog" );
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_CHARACTER ) , gameObject , "OpenDialog" );
 			return true;
 		}
 
 		//空白文字列
 		if( IsCheckSpaceOnly( _name ) ) 
 		{
-			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_NONBLANK_CHARACTER ) , this.gameObject, "OpenDialog" );
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_NONBLANK_CHARACTER ) , gameObject, "OpenDialog" );
 			return true;
 		}
 		return false;

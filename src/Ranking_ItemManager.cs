@@ -45,7 +45,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 	public void RequestGetRank( bool _today=true )
 	{
 		mToday = _today;
-		SingletonCustom<NiftyNetwork>.Instance.CallGetRank( _today, true, this.CallbackGetRank );
+		SingletonCustom<NiftyNetwork>.Instance.CallGetRank( _today, true, CallbackGetRank );
 	}
 
 	public void CallbackGetRank( NiftyNetwork.ReturnGetRank value )
@@ -94,7 +94,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 	private void CancelConnect()
 	{
 		Debug.Log("再送信しない");
-		SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.RETURN_SELECT ), this.gameObject, "ReturnTitle" );
+		SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.RETURN_SELECT ), gameObject, "ReturnTitle" );
 	}
 
 	private void ReturnTitle()
@@ -112,7 +112,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 		}
 
 		InfiniteScroll infinitescroll = GetComponent<InfiniteScroll>();
-		infinitescroll.onUpdateItem.AddListener( this.OnUpdateItem );
+		infinitescroll.onUpdateItem.AddListener( OnUpdateItem );
 		scrollRect.movementType = ScrollRect.MovementType.Clamped;
 		RectTransform rt = GetComponent<RectTransform>();
 		Vector2 s = rt.sizeDelta;

@@ -74,14 +74,14 @@ public class Scene_BallRelease : MonoBehaviour
 
 		m_BallRewardText.text = string.Empty;
 
-		for (int i = 0; i < this.mAutoScrollAnchor.Length; i++)
+		for (int i = 0; i < mAutoScrollAnchor.Length; i++)
 		{
-			this.mAutoScrollAnchor[i] = CalcManager.mCalcVector3 + new Vector3(-145f * i, 0, 0);
+			mAutoScrollAnchor[i] = CalcManager.mCalcVector3 + new Vector3(-145f * i, 0, 0);
 		}
 
 		m_ScrollEndAnchor.SetLocalPositionX(mAutoScrollAnchor[mAutoScrollAnchor.Length - 1].x);
 
-		this.Scroll.SetAutoScrollAnchor(this.mAutoScrollAnchor);
+		Scroll.SetAutoScrollAnchor(mAutoScrollAnchor);
 
 		// デバッグ：ポイント取得
 		if (DebugManager.Instance.DEBUG == true)
@@ -369,7 +369,7 @@ public class Scene_BallRelease : MonoBehaviour
 		m_VideoAdsButton.SetActive(AdManager.Instance.IsCanPlayVideoAd(true));
 
 		// ボール購入確認ダイアログが出ている時に、スクロールしたら
-		if (m_BallBuyCheckDialog.activeSelf && this.Scroll.GetScrollFlg() && !iTweenAnimationFlg)
+		if (m_BallBuyCheckDialog.activeSelf && Scroll.GetScrollFlg() && !iTweenAnimationFlg)
 		{
 			StartCoroutine(BallBuyCheckDialogClose(false));
 		}
@@ -426,7 +426,7 @@ public class Scene_BallRelease : MonoBehaviour
 
 		// スケール1からスタート
 		m_BallBuyCheckDialog.transform.SetLocalScale(1f, 1f, 1f);
-		iTween.ScaleTo(m_BallBuyCheckDialog, iTween.Hash("x", 0, "y", 0, "z", 0, "time", 0.3f, "islocal", true, "easetype", iTween.EaseType.easeInBack, "oncomplete", "iTweenAnimationEnd", "oncompletetarget", this.gameObject));
+		iTween.ScaleTo(m_BallBuyCheckDialog, iTween.Hash("x", 0, "y", 0, "z", 0, "time", 0.3f, "islocal", true, "easetype", iTween.EaseType.easeInBack, "oncomplete", "iTweenAnimationEnd", "oncompletetarget", gameObject));
 
 		yield return new WaitForSeconds(0.5f);
 
