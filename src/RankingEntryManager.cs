@@ -100,7 +100,7 @@ public class RankingEntryManager : MonoBehaviour
 				{
 					CalcManager.mCalcVector3 = transform.position;
 					CalcManager.mCalcVector3.z -= 15f;
-					mNationalFlagDialog = Instantiate( mNationalFlagDialogPref, CalcManager.mCalcVector3, Quaternion.identity ) as NFDialogManager;
+					mNationalFlagDialog = Instantiate( mNationalFlagDialogPref, CalcManager.mCalcVector3, Quaternion.identity );
 					mNationalFlagDialog.transform.parent = transform;
 
 					mNationalFlagDialog.SetCallBack( ClickOkButton );

@@ -122,7 +122,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 			if( mButton[ i ] == null )
 			{
 				//ボタン生成
-				buttonObj = Object.Instantiate( button , anchor.position + new Vector3(posOffsetX * y, posOffsetY * -x), Quaternion.identity ) as GameObject;
+				buttonObj = Object.Instantiate( button , anchor.position + new Vector3(posOffsetX * y, posOffsetY * -x), Quaternion.identity );
 
 				buttonObj . name = "Button" + i . ToString();
 
