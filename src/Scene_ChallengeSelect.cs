@@ -111,23 +111,23 @@ public class Scene_ChallengeSelect : MonoBehaviour
 		bool	ComingSoonFlg = false;
 		for( int i = 0; i < StageCount + StageExtra; i++ )
 		{
-			int y = i % line;
-			int x = Mathf.FloorToInt(i / 5) % 4;
+			int x = i % line;
+			int y = Mathf.FloorToInt(i / 5) % 4;
 		
 			//ページ判定
-			int block = Mathf.FloorToInt(i/stagePerPage);
+			int page = Mathf.FloorToInt(i/stagePerPage);
 
 			GameObject	buttonObj;
 			ChallengeSelect_Button	mButtonObj;
 			if( mButton[ i ] == null )
 			{
 				//ボタン生成
-				buttonObj = Object.Instantiate( button , anchor.position + new Vector3(posOffsetX * y, posOffsetY * -x), Quaternion.identity );
+				buttonObj = Object.Instantiate( button , anchor.position + new Vector3(posOffsetX * x, posOffsetY * -y), Quaternion.identity );
 
 				buttonObj . name = "Button" + i . ToString();
 
 				//ページ分オフセット値セット	
-				buttonObj.transform.SetPositionX( buttonObj.transform.position.x + ( block * pageOffset ) );
+				buttonObj.transform.SetPositionX( buttonObj.transform.position.x + ( page * pageOffset ) );
 
 				mButtonObj = buttonObj . GetComponent<ChallengeSelect_Button>();
 				mButton[ i ] = mButtonObj;
