@@ -112,7 +112,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 		for( int i = 0; i < StageCount + StageExtra; i++ )
 		{
 			int x = i % line;
-			int y = Mathf.FloorToInt(i / 5) % 4;
+			int y = Mathf.FloorToInt(i / line) % block;
 		
 			//ページ判定
 			int page = Mathf.FloorToInt(i/stagePerPage);
@@ -240,7 +240,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 	void Update()
 	{
 		//---<コメント表示演出>-------------------
-		if( mScrollManager . GetNowAnchorNo() == StageCount / 20 )
+		if( mScrollManager . GetNowAnchorNo() == StageCount / stagePerPage )
 		{
 			mCommingSoonText.gameObject.SetActive( true );
 		}
@@ -269,7 +269,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 			mLeftArrow.SetActive( mScrollManager.GetNowAnchorNo() == 0 ? false : true );
 
 			//ページ番を上に設定
-			mRightArrow.SetActive( mScrollManager.GetNowAnchorNo() == ((StageCount + StageExtra) / 20) - 1 ? false : true );
+			mRightArrow.SetActive( mScrollManager.GetNowAnchorNo() == ((StageCount + StageExtra) / stagePerPage) - 1 ? false : true );
 		}
 
 		//フェード演出中は処理しない
@@ -343,7 +343,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 			Debug.Log("スクロール左");
 
 			//次のページに移動したら「Coming Soon」テキスト表示をオフにする
-			if( mScrollManager . GetNowAnchorNo() != ( StageCount + StageExtra ) / 20 )
+			if( mScrollManager . GetNowAnchorNo() != ( StageCount + StageExtra ) / stagePerPage )
 			{
 				mCommingSoonText.gameObject.SetActive( false );
 			}
@@ -358,7 +358,7 @@ public class Scene_ChallengeSelect : MonoBehaviour
 		//フェード演出中は処理しない
 		if( SceneManager.Instance.GetFadeFlg() ) { return; }
 
-		if( mScrollManager.GetNowAnchorNo() < (StageCount + StageExtra) / 20 )
+		if( mScrollManager.GetNowAnchorNo() < (StageCount + StageExtra) / stagePerPage )
 		{
 			mScrollManager.ForcingMove( mScrollManager.GetNowAnchorNo() + 1 );
 			
