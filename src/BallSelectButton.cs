@@ -117,8 +117,8 @@ public class BallSelectButton : MonoBehaviour
 
 		Scene_Challenge.SetTrailFlg(m_TrailBall);
 
-		string str = ((Define.IsEnglishLanguage() || tk2dLocalizer.isDebug) ? m_EnglishBallName : m_BallName);
-		m_Target.SetBallGraph(name, str, m_BallRewardText, m_Price);
+		string dispName = ((Define.IsEnglishLanguage() || tk2dLocalizer.isDebug) ? m_EnglishBallName : m_BallName);
+		m_Target.SetBallGraph(name, dispName, m_BallRewardText, m_Price);
 		AudioManager.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_BALL_SELECT, false, 0.0f, 1f, 1f);
 	}
 
