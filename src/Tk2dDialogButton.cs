@@ -13,7 +13,7 @@ public class Tk2dDialogButton : MonoBehaviour
 		if (!mClick)
 		{
 			mClick = true;
-			base.transform.parent.parent.parent.gameObject.SendMessage("ClickButton", int.Parse(base.gameObject.name.Replace(Tk2dDialogManager.BUTTON_BASE_NAME, string.Empty)));
+			transform.parent.parent.parent.gameObject.SendMessage("ClickButton", int.Parse(gameObject.name.Replace(Tk2dDialogManager.BUTTON_BASE_NAME, string.Empty)));
 		}
 	}
 
