@@ -34,7 +34,7 @@ public class SingletonCustom<T> : MonoBehaviour where T : MonoBehaviour {
 		{
 			return true;
 		}
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 		return false;
 	}
 
@@ -42,8 +42,8 @@ public class SingletonCustom<T> : MonoBehaviour where T : MonoBehaviour {
 	// OnEnableも通らないのでここでResumeもする
 	public void OnEnable()
 	{
-		this.CheckInstance();
-		this.Resume();
+		CheckInstance();
+		Resume();
 	}
 	
 	public void OnDisable()
