@@ -55,6 +55,6 @@ public class Define : MonoBehaviour
 	public static Define.Language GetLanguage()
 	{
 		// The stored int is cast without a range check, and a missing key gives Japanese.
-		return (Define.Language)PlayerPrefs.GetInt("LanguageNo", 0);
+		return (Define.Language)PlayerPrefs.GetInt("LanguageNo", (int)Language.Japanese);
 	}
 }
