@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Area A: the start, scene changes, dialogs and the "connecting" overlay.
+// The start, scene changes, dialogs and the "connecting" overlay.
 public class StartAndScenesTests : EngineTest
 {
 	class SceneProbe : MonoBehaviour
