@@ -1,9 +1,10 @@
-// Area E: the title (jobs 25 and 26) and the result's share buttons (job 34).
+// The title (jobs 25 and 26) and the result's share buttons (job 34).
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static ShopAndSideScreensTests;
 
-public partial class AreaETests
+public class TitleTests : EngineTest
 {
 	// the title as its prefab holds it (with the shop), and the stages it shows
 	static void RegisterTitle()
