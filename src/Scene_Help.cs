@@ -51,7 +51,7 @@ public class Scene_Help : SingletonCustom<Scene_Help>
 		if( Define.IsEnglishLanguage() == true || tk2dLocalizer.isDebug == true ){
 			// Each language's prefab is instantiated at most once; later calls reuse the copy.
 			if( !mHelpObjEnglish ){
-				mHelpObjEnglish = Instantiate ( mHelpObjEnglishPref, transform.position, Quaternion.identity ) as HelpManager;
+				mHelpObjEnglish = Instantiate ( mHelpObjEnglishPref, transform.position, Quaternion.identity );
 				mHelpObjEnglish.transform.parent = transform;		// 親を指定する
 				mHelpListEnglish = mHelpObjEnglish.GetHelpList();
 			}
@@ -60,7 +60,7 @@ public class Scene_Help : SingletonCustom<Scene_Help>
 		// 日本語モードのとき
 		} else {
 			if( !mHelpObjJapanese ){
-				mHelpObjJapanese = Instantiate ( mHelpObjJapanesePref, transform.position, Quaternion.identity ) as HelpManager;
+				mHelpObjJapanese = Instantiate ( mHelpObjJapanesePref, transform.position, Quaternion.identity );
 				mHelpObjJapanese.transform.parent = transform;		// 親を指定する
 				mHelpList = mHelpObjJapanese.GetHelpList();
 			}

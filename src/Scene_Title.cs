@@ -138,7 +138,7 @@ public class Scene_Title : MonoBehaviour {
         }
 
         Challenge_Stage chalStage = ( Resources.Load( "Title_ChallengeStage/Challenge_Stage_" + m_CreateStageNoList[StageNumber] ) as GameObject ).GetComponent<Challenge_Stage>();
-        Challenge_Stage stage = Instantiate( chalStage, StageAnchor.position, StageAnchor.rotation ) as Challenge_Stage;
+        Challenge_Stage stage = Instantiate( chalStage, StageAnchor.position, StageAnchor.rotation );
         stage.transform.SetLocalScale( 1, 1, 1 );
         m_Stage = stage.gameObject;
 

@@ -508,10 +508,10 @@ public class ScreenShotManager : MonoBehaviour
 				mScreenShotObject.renderer.material.mainTexture = mScreenShotTextrue;
 
 				//リサイズ.
-				float size_x  = (float)(mScreenShotTextrue.width);
+				float size_x  = mScreenShotTextrue.width;
 				// With IMAGE_HEIGHT 480 the base size is 48; a 1080x1920 capture gives x = 48 *
 				// 0.5625 = 27 and z = 48, keeping the image's aspect ratio.
-				float size_y  = (float)(mScreenShotTextrue.height);
+				float size_y  = mScreenShotTextrue.height;
 				
 				//floatの時はそのままの数字で比率を求めとくといい.
 				mScreenShotObject.transform.localScale = new Vector3( IMAGE_HEIGHT * 0.1f * (size_x / size_y), 1f ,IMAGE_HEIGHT * 0.1f );
@@ -695,7 +695,7 @@ public class ScreenShotManager : MonoBehaviour
 		{
 			// Example: a 1080-pixel-wide screen gives 1080 * 0.05 = 54 for the rich-text size of
 			// the debug buttons.
-			mFontSize = (int)((float)Screen.width * FONT_SIZE);
+			mFontSize = (int)(Screen.width * FONT_SIZE);
 		}
 	}
 	
