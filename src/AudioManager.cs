@@ -179,7 +179,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		if (!mBgmObjs[(int)_bgmIndex])
 		{
 			mBgmObjs[(int)_bgmIndex] = new GameObject(_bgmIndex.ToString());
-			mBgmObjs[(int)_bgmIndex].transform.parent = base.transform;
+			mBgmObjs[(int)_bgmIndex].transform.parent = transform;
 			mBgmObjs[(int)_bgmIndex].AddComponent<AudioSource>();
 			mBgmObjs[(int)_bgmIndex].audio.clip = mBgmResources[(int)_bgmIndex];
 		}
@@ -206,7 +206,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		if (!mSeObjs[(int)_seIndex])
 		{
 			mSeObjs[(int)_seIndex] = new GameObject(_seIndex.ToString());
-			mSeObjs[(int)_seIndex].transform.parent = base.transform;
+			mSeObjs[(int)_seIndex].transform.parent = transform;
 			mSeObjs[(int)_seIndex].AddComponent<AudioSource>();
 			mSeObjs[(int)_seIndex].audio.clip = mSeResources[(int)_seIndex];
 		}

@@ -63,11 +63,11 @@ public class DebugManager : MonoBehaviour
 		if (null == instance)
 		{
 			instance = this;
-			Object.DontDestroyOnLoad(base.gameObject);
+			Object.DontDestroyOnLoad(gameObject);
 		}
 		else
 		{
-			Object.Destroy(base.gameObject);
+			Object.Destroy(gameObject);
 		}
 	}
 

@@ -12,7 +12,7 @@ public class GameObjectController : MonoBehaviour {
 	public bool mStartVisibleFlg = false;
 
 	void Start () {
-		this.gameObject.SetActive(this.mStartVisibleFlg);
+		gameObject.SetActive(mStartVisibleFlg);
 	}
 	
 	void Update () {

@@ -23,7 +23,7 @@ public class LerpMoveRigidbody : PingPongEventObject
 	private Vector3 defaultScale;
 
 	private Vector3 m_PrevPosition;
-	private Vector3 deltaPosition { get { return this.target.position - this.prevPosition; } }
+	private Vector3 deltaPosition { get { return target.position - prevPosition; } }
 
 	float SectionTime { get { return aroundTime / (MovingPath.Path.Length - 1) / 2f; } }
 

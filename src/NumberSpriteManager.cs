@@ -79,7 +79,7 @@ public class NumberSpriteManager : MonoBehaviour
 			_strSpace = STR_SPACE;
 		}
 		mStrSpace = _strSpace;
-		mCalcVector3 = base.transform.position;
+		mCalcVector3 = transform.position;
 		if (mSprite == null)
 		{
 			mSprite = new tk2dSpriteController[_num.Length];
@@ -139,7 +139,7 @@ public class NumberSpriteManager : MonoBehaviour
 				mSprite[k] = (tk2dSpriteController)Object.Instantiate(mSpritePref, mCalcVector3, Quaternion.identity);
 				mSprite[k].SpriteColor = FONT_COLOR;
 			}
-			mSprite[k].transform.parent = base.transform;
+			mSprite[k].transform.parent = transform;
 			mSprite[k].TextureName = _num[k].ToString();
 			mSprite[k].Scale *= _scale;
 			mCalcVector3.x += mSprite[k].Size.x + mStrSpace;
@@ -160,7 +160,7 @@ public class NumberSpriteManager : MonoBehaviour
 		}
 		mFontScale *= (float)_digits / (float)mDigitsNum;
 		mStrSpace *= (float)_digits / (float)mDigitsNum;
-		mCalcVector3 = base.transform.position;
+		mCalcVector3 = transform.position;
 		switch (mAnchorType)
 		{
 		case ANCHOR_TYPE.CENTER:
@@ -226,7 +226,7 @@ public class NumberSpriteManager : MonoBehaviour
 		{
 			return mSprite[_no].transform;
 		}
-		return base.transform;
+		return transform;
 	}
 
 	public int GetNumber(int _no = -1)
@@ -257,7 +257,7 @@ public class NumberSpriteManager : MonoBehaviour
 					{
 						if (i == 0)
 						{
-							return base.transform.position;
+							return transform.position;
 						}
 						return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i - 1].transform.position) / 2f;
 					}
@@ -268,6 +268,6 @@ public class NumberSpriteManager : MonoBehaviour
 				}
 			}
 		}
-		return base.transform.position;
+		return transform.position;
 	}
 }

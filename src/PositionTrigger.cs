@@ -40,10 +40,10 @@ public class PositionTrigger : MonoBehaviour
 	void Update () 
 	{
 		if (isLocal) {
-			this.Check(transform.localPosition);
+			Check(transform.localPosition);
 		}
 		else {
-			this.Check(transform.position);
+			Check(transform.position);
 		}
 	}
 
@@ -65,7 +65,7 @@ public class PositionTrigger : MonoBehaviour
 				if (m_RepeatType == RepeatType.Once)
 				{
 					// スクリプト無効
-					this.enabled = false;
+					enabled = false;
 				}
 			}
 		}

@@ -141,7 +141,7 @@ public class tk2dScaleAnimatin : MonoBehaviour {
 		m_TargetSprite = GetComponent<tk2dSprite>();
 
 		// デフォルトを代入
-		this.transform.localScale = m_DefaultSize;
+		transform.localScale = m_DefaultSize;
 		// Init does not touch m_TimeCount or m_IsPlay, so calling it during a tween keeps the
 		// elapsed time and the playing state.
 		m_OriginalScale = m_DefaultSize;

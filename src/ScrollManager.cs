@@ -92,7 +92,7 @@ public class ScrollManager : StateBaseClass
     public void Start()
     {
         if (mScrollObj == null)
-            mScrollObj = this.gameObject;
+            mScrollObj = gameObject;
 
         mStartPos = mScrollObj.transform.localPosition;
 

@@ -13,6 +13,6 @@ public class TextColor : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		this.GetComponent<Renderer>().material.color = this.mColor;
+		GetComponent<Renderer>().material.color = mColor;
 	}
 }

@@ -24,35 +24,35 @@ public class TextMeshController : MonoBehaviour
 	public void OnEnable()
 	{
 		// 初期化がされていなければ元の文章を取得
-		if(!this.mInit)
+		if(!mInit)
 		{
 			// The text is captured only on the first enable, before any switch, so later enables
 			// can restore it.
-			this.mDefText = this.GetComponent<TextMesh>().text;
+			mDefText = GetComponent<TextMesh>().text;
 			// この関数を通っていないように動作停止
-			this.mInit = true;
+			mInit = true;
 		}
 		// パズル系の文章確認
-		if(this.mTextType != TextData.GAME_TEXT_TYPE.MAX)
+		if(mTextType != TextData.GAME_TEXT_TYPE.MAX)
 		{
 			// MAX serves as the value for no type; any other type overrides ENGLISH_CHANGE_FLG
 			// entirely.
-			this.GetComponent<TextMesh>().text = TextData.GetGameText(this.mTextType);
+			GetComponent<TextMesh>().text = TextData.GetGameText(mTextType);
 		}
 		else
 		{
-			if(this.ENGLISH_CHANGE_FLG)
+			if(ENGLISH_CHANGE_FLG)
 			{
 				Debug.Log("ENGLISH_CHANGE_FLG");
 				if(Define.IsEnglishLanguage())
 				{
 					Debug.Log("ENGLISH_STR");
-					this.GetComponent<TextMesh>().text = this.ENGLISH_STR;
+					GetComponent<TextMesh>().text = ENGLISH_STR;
 				}
 				else
 				{
-					Debug.Log("mDefText = " + this.mDefText);
-					this.GetComponent<TextMesh>().text = this.mDefText;
+					Debug.Log("mDefText = " + mDefText);
+					GetComponent<TextMesh>().text = mDefText;
 				}
 			}
 		}

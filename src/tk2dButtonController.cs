@@ -17,11 +17,11 @@ public class tk2dButtonController : tk2dSpriteController
 	{
 		get
 		{
-			if (this.mButton == null)
+			if (mButton == null)
 			{
-				this.mButton = this.transform.GetComponent<tk2dButton>();
+				mButton = transform.GetComponent<tk2dButton>();
 			}
-			return this.mButton;
+			return mButton;
 		}
 	}
 
@@ -29,7 +29,7 @@ public class tk2dButtonController : tk2dSpriteController
 	{
 		get
 		{
-			return this.mText;
+			return mText;
 		}
 	}
 
