@@ -237,7 +237,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		{
 			for (int i = 0; i < mBgmObjs.Length; i++)
 			{
-				if ((bool)mBgmObjs[i])
+				if (mBgmObjs[i])
 				{
 					mBgmObjs[i].audio.Stop();
 				}
@@ -245,7 +245,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		}
 		else if ((int)_bgmIndex < 13)
 		{
-			if ((bool)mBgmObjs[(int)_bgmIndex])
+			if (mBgmObjs[(int)_bgmIndex])
 			{
 				mBgmObjs[(int)_bgmIndex].audio.Stop();
 			}
@@ -260,7 +260,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 	{
 		if ((int)_seIndex < 10)
 		{
-			if ((bool)mSeObjs[(int)_seIndex])
+			if (mSeObjs[(int)_seIndex])
 			{
 				mSeObjs[(int)_seIndex].audio.Stop();
 			}
@@ -341,7 +341,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 	{
 		if ((int)_bgmIndex < 13)
 		{
-			if ((bool)mBgmObjs[(int)_bgmIndex])
+			if (mBgmObjs[(int)_bgmIndex])
 			{
 				mBgmObjs[(int)_bgmIndex].audio.pitch = _pitch;
 			}
@@ -356,7 +356,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 	{
 		if ((int)_seIndex < 10)
 		{
-			if ((bool)mSeObjs[(int)_seIndex])
+			if (mSeObjs[(int)_seIndex])
 			{
 				mSeObjs[(int)_seIndex].audio.pitch = _pitch;
 			}
@@ -373,7 +373,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		{
 			for (int i = 0; i < mBgmObjs.Length; i++)
 			{
-				if ((bool)mBgmObjs[i])
+				if (mBgmObjs[i])
 				{
 					mBgmObjs[i].audio.volume = _volume;
 				}
@@ -381,7 +381,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 		}
 		else if ((int)_bgmIndex < 13)
 		{
-			if ((bool)mBgmObjs[(int)_bgmIndex])
+			if (mBgmObjs[(int)_bgmIndex])
 			{
 				mBgmObjs[(int)_bgmIndex].audio.volume = _volume;
 			}

@@ -111,18 +111,18 @@ public class NumberSpriteManager : MonoBehaviour
 		case ANCHOR_TYPE.CENTER:
 			if (_num.Length % 2 == 0)
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)(_num.Length / 2) - (mSpritePref.GetSize().x * _scale + mStrSpace) * 0.5f;
+				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (_num.Length / 2) - (mSpritePref.GetSize().x * _scale + mStrSpace) * 0.5f;
 			}
 			else
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)(_num.Length / 2);
+				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (_num.Length / 2);
 			}
 			break;
 		case ANCHOR_TYPE.LEFT:
 			mCalcVector3.x += mSpritePref.GetSize().x * _scale * 0.5f;
 			break;
 		case ANCHOR_TYPE.RIGHT:
-			mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)_num.Length - mSpritePref.GetSize().x * _scale * 0.5f;
+			mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * _num.Length - mSpritePref.GetSize().x * _scale * 0.5f;
 			break;
 		}
 		for (int k = 0; k < _num.Length; k++)
@@ -136,7 +136,7 @@ public class NumberSpriteManager : MonoBehaviour
 			else
 			{
 				mSpritePref.SetCollectionData(mFont[(int)mFontType]);
-				mSprite[k] = (tk2dSpriteController)Object.Instantiate(mSpritePref, mCalcVector3, Quaternion.identity);
+				mSprite[k] = Object.Instantiate(mSpritePref, mCalcVector3, Quaternion.identity);
 				mSprite[k].SpriteColor = FONT_COLOR;
 			}
 			mSprite[k].transform.parent = transform;
@@ -166,18 +166,18 @@ public class NumberSpriteManager : MonoBehaviour
 		case ANCHOR_TYPE.CENTER:
 			if (mDigitsNum % 2 == 0)
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)(mDigitsNum / 2) - (mSpritePref.GetSize().x * mFontScale + mStrSpace) * 0.5f;
+				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (mDigitsNum / 2) - (mSpritePref.GetSize().x * mFontScale + mStrSpace) * 0.5f;
 			}
 			else
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)(mDigitsNum / 2);
+				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (mDigitsNum / 2);
 			}
 			break;
 		case ANCHOR_TYPE.LEFT:
 			mCalcVector3.x += mSpritePref.GetSize().x * mFontScale * 0.5f;
 			break;
 		case ANCHOR_TYPE.RIGHT:
-			mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)mDigitsNum - mSpritePref.GetSize().x * mFontScale * 0.5f;
+			mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * mDigitsNum - mSpritePref.GetSize().x * mFontScale * 0.5f;
 			break;
 		}
 		for (int i = 0; i < mDigitsNum; i++)
