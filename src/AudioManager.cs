@@ -120,15 +120,15 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 	public void Awake()
 	{
-		mSeFlg = PlayerPrefs.GetInt("PREF_SE_FLG", 1);
-		mBgmFlg = PlayerPrefs.GetInt("PREF_BGM_FLG", 1);
+		mSeFlg = PlayerPrefs.GetInt(PREF_SE_FLG, 1);
+		mBgmFlg = PlayerPrefs.GetInt(PREF_BGM_FLG, 1);
 		mTagPlayLists = new tagPlayList[AUDIO_LIST_NUM];
 		for (int i = 0; i < AUDIO_LIST_NUM; i++)
 		{
 			mTagPlayLists[i] = new tagPlayList(AUDIO_TYPE.NONE);
 		}
-		mBgmObjs = new GameObject[13];
-		mSeObjs = new GameObject[10];
+		mBgmObjs = new GameObject[(int)BGM_INDEX.MAX_NUM];
+		mSeObjs = new GameObject[(int)SE_INDEX.MAX_NUM];
 	}
 
 	public void Update()
@@ -183,7 +183,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mBgmObjs[(int)_bgmIndex].AddComponent<AudioSource>();
 			mBgmObjs[(int)_bgmIndex].audio.clip = mBgmResources[(int)_bgmIndex];
 		}
-		if ((int)_bgmIndex < 13)
+		if ((int)_bgmIndex < (int)BGM_INDEX.MAX_NUM)
 		{
 			mBgmObjs[(int)_bgmIndex].audio.time = _setTime;
 			mBgmObjs[(int)_bgmIndex].audio.volume = _volume;
@@ -210,7 +210,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 			mSeObjs[(int)_seIndex].AddComponent<AudioSource>();
 			mSeObjs[(int)_seIndex].audio.clip = mSeResources[(int)_seIndex];
 		}
-		if ((int)_seIndex < 10)
+		if ((int)_seIndex < (int)SE_INDEX.MAX_NUM)
 		{
 			mSeObjs[(int)_seIndex].audio.time = _setTime;
 			mSeObjs[(int)_seIndex].audio.volume = _volume;
@@ -243,7 +243,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 				}
 			}
 		}
-		else if ((int)_bgmIndex < 13)
+		else if ((int)_bgmIndex < (int)BGM_INDEX.MAX_NUM)
 		{
 			if (mBgmObjs[(int)_bgmIndex])
 			{
@@ -258,7 +258,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 	public void SeStop(SE_INDEX _seIndex)
 	{
-		if ((int)_seIndex < 10)
+		if ((int)_seIndex < (int)SE_INDEX.MAX_NUM)
 		{
 			if (mSeObjs[(int)_seIndex])
 			{
@@ -273,7 +273,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 	public bool IsBgmPlaying(BGM_INDEX _bgmIndex)
 	{
-		if ((int)_bgmIndex < 13)
+		if ((int)_bgmIndex < (int)BGM_INDEX.MAX_NUM)
 		{
 			if (!mBgmObjs[(int)_bgmIndex])
 			{
@@ -287,7 +287,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 	public bool IsSePlaying(SE_INDEX _seIndex)
 	{
-		if ((int)_seIndex < 10)
+		if ((int)_seIndex < (int)SE_INDEX.MAX_NUM)
 		{
 			if (!mSeObjs[(int)_seIndex])
 			{
@@ -302,14 +302,14 @@ public class AudioManager : SingletonCustom<AudioManager>
 	public void SetBgmFlg(bool _flg)
 	{
 		mBgmFlg = ((!_flg) ? 0 : 1);
-		PlayerPrefs.SetInt("PREF_BGM_FLG", mBgmFlg);
+		PlayerPrefs.SetInt(PREF_BGM_FLG, mBgmFlg);
 		PlayerPrefs.Save();
 	}
 
 	public void SetSeFlg(bool _flg)
 	{
 		mSeFlg = ((!_flg) ? 0 : 1);
-		PlayerPrefs.SetInt("PREF_SE_FLG", mSeFlg);
+		PlayerPrefs.SetInt(PREF_SE_FLG, mSeFlg);
 		PlayerPrefs.Save();
 	}
 
@@ -326,20 +326,20 @@ public class AudioManager : SingletonCustom<AudioManager>
 	public void ReverseBgmFlg()
 	{
 		mBgmFlg = ((mBgmFlg != 0) ? 0 : 1);
-		PlayerPrefs.SetInt("PREF_BGM_FLG", mBgmFlg);
+		PlayerPrefs.SetInt(PREF_BGM_FLG, mBgmFlg);
 		PlayerPrefs.Save();
 	}
 
 	public void ReverseSeFlg()
 	{
 		mSeFlg = ((mSeFlg != 0) ? 0 : 1);
-		PlayerPrefs.SetInt("PREF_SE_FLG", mSeFlg);
+		PlayerPrefs.SetInt(PREF_SE_FLG, mSeFlg);
 		PlayerPrefs.Save();
 	}
 
 	public void ChangeBgmPitch(BGM_INDEX _bgmIndex, float _pitch)
 	{
-		if ((int)_bgmIndex < 13)
+		if ((int)_bgmIndex < (int)BGM_INDEX.MAX_NUM)
 		{
 			if (mBgmObjs[(int)_bgmIndex])
 			{
@@ -354,7 +354,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 
 	public void ChangeSePitch(SE_INDEX _seIndex, float _pitch)
 	{
-		if ((int)_seIndex < 10)
+		if ((int)_seIndex < (int)SE_INDEX.MAX_NUM)
 		{
 			if (mSeObjs[(int)_seIndex])
 			{
@@ -379,7 +379,7 @@ public class AudioManager : SingletonCustom<AudioManager>
 				}
 			}
 		}
-		else if ((int)_bgmIndex < 13)
+		else if ((int)_bgmIndex < (int)BGM_INDEX.MAX_NUM)
 		{
 			if (mBgmObjs[(int)_bgmIndex])
 			{
