@@ -79,7 +79,7 @@ public class NumberSpriteManager : MonoBehaviour
 			_strSpace = STR_SPACE;
 		}
 		mStrSpace = _strSpace;
-		mCalcVector3 = base.transform.position;
+		mCalcVector3 = transform.position;
 		if (mSprite == null)
 		{
 			mSprite = new tk2dSpriteController[_num.Length];
@@ -111,18 +111,18 @@ public class NumberSpriteManager : MonoBehaviour
 		case ANCHOR_TYPE.CENTER:
 			if (_num.Length % 2 == 0)
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)(_num.Length / 2) - (mSpritePref.GetSize().x * _scale + mStrSpace) * 0.5f;
+				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (_num.Length / 2) - (mSpritePref.GetSize().x * _scale + mStrSpace) * 0.5f;
 			}
 			else
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)(_num.Length / 2);
+				mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (_num.Length / 2);
 			}
 			break;
 		case ANCHOR_TYPE.LEFT:
 			mCalcVector3.x += mSpritePref.GetSize().x * _scale * 0.5f;
 			break;
 		case ANCHOR_TYPE.RIGHT:
-			mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * (float)_num.Length - mSpritePref.GetSize().x * _scale * 0.5f;
+			mCalcVector3.x -= (mSpritePref.GetSize().x * _scale + mStrSpace) * _num.Length - mSpritePref.GetSize().x * _scale * 0.5f;
 			break;
 		}
 		for (int k = 0; k < _num.Length; k++)
@@ -136,10 +136,10 @@ public class NumberSpriteManager : MonoBehaviour
 			else
 			{
 				mSpritePref.SetCollectionData(mFont[(int)mFontType]);
-				mSprite[k] = (tk2dSpriteController)Object.Instantiate(mSpritePref, mCalcVector3, Quaternion.identity);
+				mSprite[k] = Object.Instantiate(mSpritePref, mCalcVector3, Quaternion.identity);
 				mSprite[k].SpriteColor = FONT_COLOR;
 			}
-			mSprite[k].transform.parent = base.transform;
+			mSprite[k].transform.parent = transform;
 			mSprite[k].TextureName = _num[k].ToString();
 			mSprite[k].Scale *= _scale;
 			mCalcVector3.x += mSprite[k].Size.x + mStrSpace;
@@ -160,24 +160,24 @@ public class NumberSpriteManager : MonoBehaviour
 		}
 		mFontScale *= (float)_digits / (float)mDigitsNum;
 		mStrSpace *= (float)_digits / (float)mDigitsNum;
-		mCalcVector3 = base.transform.position;
+		mCalcVector3 = transform.position;
 		switch (mAnchorType)
 		{
 		case ANCHOR_TYPE.CENTER:
 			if (mDigitsNum % 2 == 0)
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)(mDigitsNum / 2) - (mSpritePref.GetSize().x * mFontScale + mStrSpace) * 0.5f;
+				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (mDigitsNum / 2) - (mSpritePref.GetSize().x * mFontScale + mStrSpace) * 0.5f;
 			}
 			else
 			{
-				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)(mDigitsNum / 2);
+				mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (mDigitsNum / 2);
 			}
 			break;
 		case ANCHOR_TYPE.LEFT:
 			mCalcVector3.x += mSpritePref.GetSize().x * mFontScale * 0.5f;
 			break;
 		case ANCHOR_TYPE.RIGHT:
-			mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * (float)mDigitsNum - mSpritePref.GetSize().x * mFontScale * 0.5f;
+			mCalcVector3.x -= (mSpritePref.GetSize().x * mFontScale + mStrSpace) * mDigitsNum - mSpritePref.GetSize().x * mFontScale * 0.5f;
 			break;
 		}
 		for (int i = 0; i < mDigitsNum; i++)
@@ -226,7 +226,7 @@ public class NumberSpriteManager : MonoBehaviour
 		{
 			return mSprite[_no].transform;
 		}
-		return base.transform;
+		return transform;
 	}
 
 	public int GetNumber(int _no = -1)
@@ -257,7 +257,7 @@ public class NumberSpriteManager : MonoBehaviour
 					{
 						if (i == 0)
 						{
-							return base.transform.position;
+							return transform.position;
 						}
 						return mSprite[0].transform.position - (mSprite[0].transform.position - mSprite[i - 1].transform.position) / 2f;
 					}
@@ -268,6 +268,6 @@ public class NumberSpriteManager : MonoBehaviour
 				}
 			}
 		}
-		return base.transform.position;
+		return transform.position;
 	}
 }
