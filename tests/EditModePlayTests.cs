@@ -1,12 +1,13 @@
-// Area H, the parts that run through the challenge scene (areas E-G): the edit-mode hub, the
+// The parts of edit mode that run through the challenge scene: the edit-mode hub, the
 // stage as played (round trip, gimmicks), test play and upload.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static MainScene;
+using static EditModeTests;
 
-public partial class AreaH_EditModeTests
+public class EditModePlayTests : EngineTest
 {
 	/// <summary>The part of a piece that plays (inactive until the stage is played), with its gimmick.</summary>
 	static T Play<T>(StageEdit_Obj piece, string name) where T : Component
@@ -318,7 +319,7 @@ public partial class AreaH_EditModeTests
 		Assert.True(SingletonCustom<Challenge_StageManager>.Instance.IsGameClear());
 	}
 
-	// the challenge scene's objects that no job of this area reads: made plain, one per field
+	// the challenge scene's objects that no test here reads: made plain, one per field
 	static void Fill(Component c, int depth)
 	{
 		for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
