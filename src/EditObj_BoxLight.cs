@@ -19,7 +19,7 @@ public class EditObj_BoxLight : MonoBehaviour
 	    //画面外に出たら削除
         if (transform.position.y < -SingletonCustom<GlobalCameraManager>.Instance.GetHeight() * 0.5f)
         {
-            GameObject.Destroy(this.gameObject);
+            GameObject.Destroy(gameObject);
         }
 	}
     void OnCollisionStay2D(Collision2D _col)

@@ -20,7 +20,7 @@ public class EditObj_FallBar : OnceEventObject
         //画面外に出たら削除
         if (transform.position.y < -SingletonCustom<GlobalCameraManager>.Instance.GetHeight() * 0.5f)
         {
-            GameObject.Destroy(this.gameObject);
+            GameObject.Destroy(gameObject);
         }
     }
 

@@ -8,7 +8,7 @@ public class EditSelect_Lock : MonoBehaviour {
     // アンロックできなかったステージにする
     //=============================================================================
     public void DontUnlock() {
-        this.mText.color = Color.gray;
-        this.mLock.SpriteColor = Color.gray;
+        mText.color = Color.gray;
+        mLock.SpriteColor = Color.gray;
     }
 }

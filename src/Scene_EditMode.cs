@@ -53,7 +53,7 @@ public class Scene_EditMode : MonoBehaviour {
         } else {
             AdManager.Instance.ShowInterstitial(AdManager.MOVIE_AD_TYPE.LOAD);
         }
-        this.mMoveChallengeStage = false;
+        mMoveChallengeStage = false;
     }
     //=============================================================================
     // 有効化時
@@ -70,19 +70,19 @@ public class Scene_EditMode : MonoBehaviour {
                 
 
         //ページ初期化
-        this.mSearchPage.SetActive(this.mShowSearchPage = false);
-        this.mMainPage.SetActive(!this.mShowSearchPage);
+        mSearchPage.SetActive(mShowSearchPage = false);
+        mMainPage.SetActive(!mShowSearchPage);
 
         string resetInputText = string.Empty;
-        this.mStageIDInput.text = resetInputText;
-        this.mStageID.text = resetInputText;
-        this.mInputField.text = resetInputText;
+        mStageIDInput.text = resetInputText;
+        mStageID.text = resetInputText;
+        mInputField.text = resetInputText;
 
         //サーバー通信
         StartCallServer();
 
         //所持ポイント表示更新
-        this.mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
+        mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, true);
     }
 
@@ -123,8 +123,8 @@ public class Scene_EditMode : MonoBehaviour {
         if(!IsButtonActive()) {
             return;
         }
-        this.mSearchPage.SetActive(this.mShowSearchPage = true);
-        this.mMainPage.SetActive(!this.mShowSearchPage);
+        mSearchPage.SetActive(mShowSearchPage = true);
+        mMainPage.SetActive(!mShowSearchPage);
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
     }
     //=============================================================================
@@ -135,7 +135,7 @@ public class Scene_EditMode : MonoBehaviour {
         if(!IsButtonActive()) {
             return;
         }
-        if(this.mStageID.text == string.Empty) {
+        if(mStageID.text == string.Empty) {
             SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.PLEASE_ENTER_CHARACTER),null,string.Empty);
         } else {
             ChooseStage();
@@ -185,7 +185,7 @@ public class Scene_EditMode : MonoBehaviour {
         }
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 
-        this.mMoveChallengeRank = false;
+        mMoveChallengeRank = false;
         if(!IsActiveChallenge()) {
             return;
         }
@@ -197,7 +197,7 @@ public class Scene_EditMode : MonoBehaviour {
     // チャレンジ処理
     //=============================================================================
     void MoveChallengeStage() {
-        StartCoroutine(this._MoveChallenge());
+        StartCoroutine(_MoveChallenge());
     }
 
     IEnumerator _MoveChallenge() {
@@ -209,7 +209,7 @@ public class Scene_EditMode : MonoBehaviour {
     }
 
     void MoveChallenge() {
-        if(this.mMoveChallengeRank) {
+        if(mMoveChallengeRank) {
             SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.RANKING);
         } else {
             //チャレンジ初回
@@ -220,19 +220,19 @@ public class Scene_EditMode : MonoBehaviour {
                 //ハートがあり
                 if(StageEditDataManager.GetHeartNum() >= 1) {
                     //ハートを減らす
-                    this.mHeartListManager.ReduceHeart(1);
+                    mHeartListManager.ReduceHeart(1);
 
                     //チャレンジ
-                    this.mMoveChallengeStage = true;
-                    StartCoroutine(this._ChallengeStage());
+                    mMoveChallengeStage = true;
+                    StartCoroutine(_ChallengeStage());
                     //ハートなし
                 } else {
                     //無料ビデオ広告を再生できる場合
                     if(StageEditDataManager.IsHsVideoAdConfi() && AdManager.Instance.IsCanPlayVideoAd()) {
-                        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_VIDEO_AD),new GameObject[] { this.gameObject,this.gameObject },new string[] { "VideoAdAddHeartYes","VideoAdAddHeartNo" },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
+                        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_VIDEO_AD),new GameObject[] { gameObject,gameObject },new string[] { "VideoAdAddHeartYes","VideoAdAddHeartNo" },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
                         //ビデオ広告再生不可能
                     } else {
-                        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_POINT),new GameObject[] { this.gameObject,null },new string[] { "PlayPointReduse",string.Empty },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
+                        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_POINT),new GameObject[] { gameObject,null },new string[] { "PlayPointReduse",string.Empty },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
                     }
                 }
             }
@@ -254,11 +254,11 @@ public class Scene_EditMode : MonoBehaviour {
 
     void FullRecoveryHeart() {
         //ハートゲージを満タンにする
-        this.mHeartListManager.AddHeart(StageEditDataManager.CHALLENGE_HEART_MAX,_production: true);
+        mHeartListManager.AddHeart(StageEditDataManager.CHALLENGE_HEART_MAX,_production: true);
     }
 
     void VideoAdAddHeartNo() {
-        StartCoroutine(this._VideoAdAddHeartNo());
+        StartCoroutine(_VideoAdAddHeartNo());
     }
 
     IEnumerator _VideoAdAddHeartNo() {
@@ -267,13 +267,13 @@ public class Scene_EditMode : MonoBehaviour {
             yield return null;
         }
 
-        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_POINT),new GameObject[] { this.gameObject,null },new string[] { "PlayPointReduse",string.Empty },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
+        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.HEART_SHORTAGE_POINT),new GameObject[] { gameObject,null },new string[] { "PlayPointReduse",string.Empty },new string[] { "yes","no" },msgBoxW: 650.0f,msgBoxH: 450.0f);
 
         StageEditDataManager.AddHsVideoAdConfiCnt();
     }
 
     void PlayPointReduse() {
-        StartCoroutine(this._PlayPointReduse());
+        StartCoroutine(_PlayPointReduse());
     }
 
     /// <summary>
@@ -288,11 +288,11 @@ public class Scene_EditMode : MonoBehaviour {
         if(GameSaveData.GetGamePoint() >= StageEditDataManager.RETRY_NEED_POINT) {
             //ポイント消費処理
             GameSaveData.ReduceGamePoint(StageEditDataManager.RETRY_NEED_POINT);
-            this.mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
+            mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
 
             //チャレンジ
-            this.mMoveChallengeStage = true;
-            StartCoroutine(this._ChallengeStage());
+            mMoveChallengeStage = true;
+            StartCoroutine(_ChallengeStage());
             //ポイント不足
         } else {
             SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.POINT_SHORTAGE),null,string.Empty,msgBoxW: !Define.IsEnglishLanguage() ? 600.0f : 625.0f);
@@ -309,7 +309,7 @@ public class Scene_EditMode : MonoBehaviour {
         }
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 
-        this.mMoveChallengeRank = true;
+        mMoveChallengeRank = true;
 
         if(!IsActiveChallenge()) {
             return;
@@ -368,8 +368,8 @@ public class Scene_EditMode : MonoBehaviour {
         if(!IsButtonActive()) {
             return;
         }
-        this.mSearchPage.SetActive(this.mShowSearchPage = false);
-        this.mMainPage.SetActive(!this.mShowSearchPage);
+        mSearchPage.SetActive(mShowSearchPage = false);
+        mMainPage.SetActive(!mShowSearchPage);
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
     }
 
@@ -390,7 +390,7 @@ public class Scene_EditMode : MonoBehaviour {
     void Update() {
         //デモ開始中は操作を受付しない 
         if(Input.GetKeyDown(KeyCode.Escape) && IsButtonActive()) {
-            if(this.mShowSearchPage) {
+            if(mShowSearchPage) {
                 ClickReturn();
             } else if(!SingletonCustom<Scene_EditHelp>.Instance.IsShow()) {
                 ClickTitle();
@@ -398,10 +398,10 @@ public class Scene_EditMode : MonoBehaviour {
         }
 
         //カーソルの表示ズレ修正
-        if(this.mStageID.text != this.mStageIDInput.text) {
-            this.mInputField.caretPosition = 0;
+        if(mStageID.text != mStageIDInput.text) {
+            mInputField.caretPosition = 0;
         }
-        this.mStageID.text = this.mStageIDInput.text;
+        mStageID.text = mStageIDInput.text;
     }
     //=============================================================================
     // ランダムでステージを探す
@@ -468,7 +468,7 @@ public class Scene_EditMode : MonoBehaviour {
         Debug.Log("指定してステージを探しています...");
         StageEditDataManager.SetEditModeType(StageEditDataManager.EDHIT_MODE.SEARCH);
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, false);
-        SingletonCustom<NiftyNetwork>.Instance.CallChooseStage(this.mStageID.text,false,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
+        SingletonCustom<NiftyNetwork>.Instance.CallChooseStage(mStageID.text,false,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
     }
     //=============================================================================
     // チャレンジステージを探す
@@ -478,7 +478,7 @@ public class Scene_EditMode : MonoBehaviour {
         Debug.Log("チャレンジのステージを探しています...");
         StageEditDataManager.SetEditModeType(StageEditDataManager.EDHIT_MODE.CHALLENGE);
         AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, false);
-        this.mConnectStartTime = Time.realtimeSinceStartup;
+        mConnectStartTime = Time.realtimeSinceStartup;
         SingletonCustom<NiftyNetwork>.Instance.CallChallengeStage(false,new NiftyNetwork.CompleteOtherStageData(CallbackGetStage));
     }
     //=============================================================================
@@ -486,7 +486,7 @@ public class Scene_EditMode : MonoBehaviour {
     //=============================================================================
     public void CallbackGetStage(NiftyNetwork.StageData value) {
         //チャレンジ中フラグ解除
-        this.mMoveChallengeStage = false;
+        mMoveChallengeStage = false;
 
         if(value.success) {
             Debug.Log("ステージが見つかりました");
@@ -513,7 +513,7 @@ public class Scene_EditMode : MonoBehaviour {
 
         //チャレンジの場合
         if(StageEditDataManager.GetEditModeType() == StageEditDataManager.EDHIT_MODE.CHALLENGE) {
-            StartCoroutine(this._NextChallenge());
+            StartCoroutine(_NextChallenge());
         } else {
             SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.CHALLENGE);
         }
@@ -526,7 +526,7 @@ public class Scene_EditMode : MonoBehaviour {
         //指定時間まで待つ
         do {
             yield return null;
-        } while((Time.realtimeSinceStartup - this.mConnectStartTime) <= MIN_CONNECTING_TIME);
+        } while((Time.realtimeSinceStartup - mConnectStartTime) <= MIN_CONNECTING_TIME);
 
         //全シーンを破棄
         SingletonCustom<SceneManager>.Instance.DestroyScene(SceneManager.SCENE_TYPE.MAX);
@@ -551,7 +551,7 @@ public class Scene_EditMode : MonoBehaviour {
             Debug.Log("サーバーデータを受信しました");
         } else {
             Debug.Log("通信に失敗しました");
-            SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT_RETRY),new GameObject[] { this.gameObject,this.gameObject },new string[] { "StartCallServer","CancelConnect" },new string[] { "yes","no" });
+            SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT_RETRY),new GameObject[] { gameObject,gameObject },new string[] { "StartCallServer","CancelConnect" },new string[] { "yes","no" });
             return;
         }
         Debug.Log("android:" + value.android + "iOS:" + value.ios + "message:" + value.message + "state:" + value.state + "maxRanking:"+ value.maxRanking + "yesterdayRankNum:"+ value.yesterdayRankNum);
@@ -560,7 +560,7 @@ public class Scene_EditMode : MonoBehaviour {
         if(value.yesterdayRankNum > 0 && value.yesterdayRankNum <= StageEditDataManager.RANKING_BOADER) {
             //報酬追加
             GameSaveData.AddGamePoint(StageEditDataManager.RANKING_REWARD_POINT);
-            this.mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
+            mHavePoint.SetNumber(GameSaveData.GetGamePoint().ToString());
             SingletonCustom<NiftyNetwork>.Instance.SetRewardFlg();
             SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.RANKIN_REWARD),null,string.Empty,msgBoxW: !Define.IsEnglishLanguage() ? 650.0f : -1.0f);
         }
@@ -573,7 +573,7 @@ public class Scene_EditMode : MonoBehaviour {
 
         //弾くバージョン以下ならアップデートしてもらう
         if(1 < mainPackageVersion) {
-            this.RequestAppUpdate();
+            RequestAppUpdate();
             return false;
         }
 
@@ -583,7 +583,7 @@ public class Scene_EditMode : MonoBehaviour {
                 break;
             //通知あり
             case 1:                
-                SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(SingletonCustom<NiftyNetwork>.Instance.returnServer.message,this.gameObject,"MoveChallengeStage",msgBoxW: 600.0f,msgBoxH: 500.0f);
+                SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(SingletonCustom<NiftyNetwork>.Instance.returnServer.message,gameObject,"MoveChallengeStage",msgBoxW: 600.0f,msgBoxH: 500.0f);
                 return false;
             //チャレンジ押下不可
             case 2:
@@ -597,7 +597,7 @@ public class Scene_EditMode : MonoBehaviour {
     //=========================================================================
     void RequestAppUpdate() {
         //タイアログ表示
-        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.PLEASE_APP_UPDATE),this.gameObject,"AppUpdate" ,msgBoxW: 650.0f);
+        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.PLEASE_APP_UPDATE),gameObject,"AppUpdate" ,msgBoxW: 650.0f);
     }
     //=========================================================================
     // アプリアップデートへ
@@ -609,7 +609,7 @@ public class Scene_EditMode : MonoBehaviour {
     // タイトルに戻る
     //=========================================================================
     void CancelConnect() {
-        StartCoroutine(this._CancelConnect());
+        StartCoroutine(_CancelConnect());
     }
     IEnumerator _CancelConnect() {
         //ダイアログ表示待ち
@@ -617,7 +617,7 @@ public class Scene_EditMode : MonoBehaviour {
             yield return null;
         }
 
-        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.RETURN_TITLE),this.gameObject,"ReturnTitle");
+        SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.RETURN_TITLE),gameObject,"ReturnTitle");
     }
     void ReturnTitle() {
         SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.TITLE);
@@ -626,6 +626,6 @@ public class Scene_EditMode : MonoBehaviour {
     // ボタンが押下できるかどうか
     //=========================================================================
     bool IsButtonActive() {
-        return !SingletonCustom<NiftyNetwork>.Instance.GetAccessFlg() && !SingletonCustom<SceneManager>.Instance.GetFadeFlg() && !SingletonCustom<Scene_EditHelp>.Instance.IsShow() && !SingletonCustom<Tk2dDialogManager>.Instance.IsOpenDialog() && !this.mMoveChallengeStage;
+        return !SingletonCustom<NiftyNetwork>.Instance.GetAccessFlg() && !SingletonCustom<SceneManager>.Instance.GetFadeFlg() && !SingletonCustom<Scene_EditHelp>.Instance.IsShow() && !SingletonCustom<Tk2dDialogManager>.Instance.IsOpenDialog() && !mMoveChallengeStage;
     }
 }
