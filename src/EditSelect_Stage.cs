@@ -135,7 +135,7 @@ public class EditSelect_Stage : MonoBehaviour {
 	public void ObjCreate( int _h, int _v, int _no, int _scaling, int _rot, int _colorNo, int _stageVersion ) {
 
 		if( _no < 20 ) {
-			mStageObjTemp	= Instantiate( mStageObjPref.GetEditStageObjList()[_no], GetGridPos( _h, _v ),Quaternion.identity ) as StageEdit_Obj;
+			mStageObjTemp	= Instantiate( mStageObjPref.GetEditStageObjList()[_no], GetGridPos( _h, _v ),Quaternion.identity );
 			mStageObjTemp.Init( _no, _colorNo, _stageVersion );
 			mStageObjTemp.transform.parent	= mCreateAnchor.transform;
 			mStageObjTemp.ShowOverlapFrame( false );
@@ -207,7 +207,7 @@ public class EditSelect_Stage : MonoBehaviour {
 			mClearRate.text	= "0％";
 		}
 		else {
-			mClearRate.text	= ( ( ( float )_clearNum / ( float )_playNum ) * 100.0f ).ToString( "F2" ) + "％";
+			mClearRate.text	= ( ( ( float )_clearNum / _playNum ) * 100.0f ).ToString( "F2" ) + "％";
 		}
 
 		if( _recommend >= MAX_NUM_HEART ) {

@@ -41,7 +41,7 @@ public class StageEdit_ObjManager : MonoBehaviour {
 		//オブジェ生成
 		for( int i = 0 ; i < mObjButton.Length; ++i ){
 			//オブジェ生成
-			mObjTemp = (StageEdit_Obj)Instantiate(
+			mObjTemp = Instantiate(
 				mStage.GetStageObjPref()[i],
 				mObjButton[i].transform.position + new Vector3( 0, 0, 10 ),
 				Quaternion.identity

@@ -289,7 +289,7 @@ public class StageEdit_Stage : MonoBehaviour {
 	/// オブジェクト生成
 	/// </summary>
 	private void CreateObj( StageEditDataManager.ObjData _data ){
-		StageEdit_Obj obj = Instantiate( GetStageObjPref()[_data.objNo], GetGridPos( _data.h, _data.v ), Quaternion.identity ) as StageEdit_Obj;
+		StageEdit_Obj obj = Instantiate( GetStageObjPref()[_data.objNo], GetGridPos( _data.h, _data.v ), Quaternion.identity );
 		obj.Init( _data.objNo, mBackColor, STAGE_VERSION );
 		obj.transform.parent = mGridAnchor;
 		obj.ShowOverlapFrame( false );
