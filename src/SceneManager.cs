@@ -113,7 +113,7 @@ public class SceneManager : SingletonCustom<SceneManager>
 			if( mSceneObjectPref[(int)_scene] == null ){
 				mSceneObjectPref[(int)_scene] = Resources.Load( LOAD_SCENE_NAME[(int)_scene] ) as GameObject;
 			}
-			mSceneObject[(int)_scene] = Instantiate( mSceneObjectPref[(int)_scene], transform.position, Quaternion.identity ) as GameObject;
+			mSceneObject[(int)_scene] = Instantiate( mSceneObjectPref[(int)_scene], transform.position, Quaternion.identity );
 			mSceneObject[(int)_scene].transform.parent = transform;
 
 			// プレハブ削除可能なシーンならばメモリ解除

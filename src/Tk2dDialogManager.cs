@@ -73,7 +73,7 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 		float _width = 0.0f;
 		Tk2dDialogButton[] _buttons = new Tk2dDialogButton[ _labels.Length ];
 		for( int i = 0; i < _labels.Length; i++ ){
-			_buttons[i] = Instantiate( mButtonPref ) as Tk2dDialogButton;
+			_buttons[i] = Instantiate( mButtonPref );
 			_buttons[i].name = BUTTON_BASE_NAME + i;
 			_buttons[i].transform.parent = mButtonAnchor;
 			_buttons[i].gameObject.SetActive( true );
