@@ -140,7 +140,7 @@ public class Challenge_EditStageManager : SingletonCustom<Challenge_EditStageMan
         // Piece numbers 20 and above are skipped without any effect.
         if (_no < 20)
         {
-            mStageObjTemp = Instantiate(mStageObjPref.GetStageObjList()[_no], GetGridPos(_h, _v), Quaternion.identity) as StageEdit_Obj;
+            mStageObjTemp = Instantiate(mStageObjPref.GetStageObjList()[_no], GetGridPos(_h, _v), Quaternion.identity);
             mStageObjTemp.Init(_no, _colorNo, _stageVersion);
             mStageObjTemp.transform.parent = mStage.transform;
             mStageObjTemp.ShowOverlapFrame(false);
@@ -260,7 +260,7 @@ public class Challenge_EditStageManager : SingletonCustom<Challenge_EditStageMan
         if (_no < 20)
         {
             // Uses the edit object list. It neither picks up a ball nor changes the weight count.
-            mStageObjTemp = Instantiate(mStageObjPref.GetEditStageObjList()[_no], GetGridPos(_h, _v), Quaternion.identity) as StageEdit_Obj;
+            mStageObjTemp = Instantiate(mStageObjPref.GetEditStageObjList()[_no], GetGridPos(_h, _v), Quaternion.identity);
             mStageObjTemp.Init(_no, _colorNo, _stageVersion);
             mStageObjTemp.transform.parent = mShareStageCreateAnchor.transform;
             mStageObjTemp.ShowOverlapFrame(false);

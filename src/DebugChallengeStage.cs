@@ -31,7 +31,7 @@ public class DebugChallengeStage : MonoBehaviour {
 			int area = i / 20;
 
 			mStagePref = SingletonCustom<ChallengeStageData>.Instance.GetStagePrefab(area, i + 1);
-			mStage = (Challenge_Stage)Instantiate(mStagePref, transform.position + CalcManager.mCalcVector3, mStagePref.transform.rotation);
+			mStage = Instantiate(mStagePref, transform.position + CalcManager.mCalcVector3, mStagePref.transform.rotation);
 
 			mStage.transform.parent = gameObject.transform;
 		}
