@@ -55,10 +55,10 @@ public class Challenge_StageManager : SingletonCustom< Challenge_StageManager >
     {
 		mSelectNo = Scene_Challenge.GetSelectChallengeNo();
 		//ページ数
-		int _group = mSelectNo / 20;
+		int _group = mSelectNo / Define.STAGE_NUM;
 
 		//ステージの詳細番号
-		int _detailNo = mSelectNo % 20;
+		int _detailNo = mSelectNo % Define.STAGE_NUM;
         
 		if ( _allCreate >= 0 )
 		{

@@ -28,7 +28,7 @@ public class DebugChallengeStage : MonoBehaviour {
 
 		for (int i = 0; i < Define.STAGE_NUM * SingletonCustom<ChallengeStageData>.Instance.GetAreaNum(); i++)
 		{
-			int area = i / 20;
+			int area = i / Define.STAGE_NUM;
 
 			mStagePref = SingletonCustom<ChallengeStageData>.Instance.GetStagePrefab(area, i + 1);
 			mStage = Instantiate(mStagePref, transform.position + CalcManager.mCalcVector3, mStagePref.transform.rotation);
