@@ -1,5 +1,5 @@
-// The challenge scene as its prefab ("Scene_Challenge") holds it, with the fields that the jobs of
-// area G touch, and a prefab stage. SceneManager instantiates the prefab when the scene is entered.
+// The challenge scene as its prefab ("Scene_Challenge") holds it, with the fields that the challenge
+// jobs touch, and a prefab stage. SceneManager instantiates the prefab when the scene is entered.
 using System.Reflection;
 using UnityEngine;
 using static MainScene;

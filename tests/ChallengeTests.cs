@@ -1,4 +1,4 @@
-// Area G: playing a challenge (jobs 41-46) and the rules they rest on.
+// Playing a challenge (jobs 41-46) and the rules they rest on.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
