@@ -6,6 +6,6 @@ public class CenterOfMass_Change : MonoBehaviour
 
 	void Awake()
 	{
-		this.rigidbody.centerOfMass = this.transform.InverseTransformPoint(mCenterObj.position);
+		rigidbody.centerOfMass = transform.InverseTransformPoint(mCenterObj.position);
 	}
 }

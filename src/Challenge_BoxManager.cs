@@ -105,6 +105,6 @@ public class Challenge_BoxManager : MonoBehaviour
 	// ボタンに登録するときの関数
 	public void SetStage( Rigidbody2D target )
 	{
-		this.mStage = target;
+		mStage = target;
 	}
 }

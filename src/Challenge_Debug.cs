@@ -23,7 +23,7 @@ public class Challenge_Debug : MonoBehaviour
 #region Init
 	void Awake()
 	{
-		base.gameObject.SetActive(Challenge_Data.DEBUG);
+		gameObject.SetActive(Challenge_Data.DEBUG);
 		mScreenShotTex = new Texture2D(Screen.width , Screen.height, TextureFormat.ARGB32, false);
 	}
 #endregion

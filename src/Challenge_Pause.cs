@@ -50,7 +50,7 @@ public class Challenge_Pause : MonoBehaviour
 		// ボタンSEを再生
 		SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_COMMON);
 
-		this.gameObject.SetActive( false );
+		gameObject.SetActive( false );
 
 		if ( mGameStartFlg == true ) {
 			m_Challenge.Resume();
@@ -223,7 +223,7 @@ public class Challenge_Pause : MonoBehaviour
 			AdManager.Instance.ShowBanner(AdManager.BANNER_POS.BOTTOM, true);
 			// タイムアウトダイアログを開く
 			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT_RETRY ), 
-				new GameObject[]{ this.gameObject, this.gameObject },
+				new GameObject[]{ gameObject, gameObject },
 				new string[]{ "RestartConnect", "CancelConnect" }, 
 				new string[]{ "yes", "no" } );
 		}
@@ -265,7 +265,7 @@ public class Challenge_Pause : MonoBehaviour
 		Debug.Log("再送信しない");
 
 		// タイトル画面へ戻るか確認のダイアログを開く
-		SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.RETURN_SELECT ), this.gameObject, "ReturnTitle");
+		SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( TextData.GetDialogText( TextData.DIALOG_TEXT_TYPE.RETURN_SELECT ), gameObject, "ReturnTitle");
 	}
 	private void ReturnTitle()
 	{

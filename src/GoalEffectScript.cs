@@ -12,7 +12,7 @@ public class GoalEffectScript : MonoBehaviour {
     private void Awake()
     {
         //親オブジェクトを取得
-        goalButton = this.transform.parent.gameObject;
+        goalButton = transform.parent.gameObject;
         //x軸倍率を取得
         float size = goalButton.transform.localScale.x;
         //分岐
@@ -47,7 +47,7 @@ public class GoalEffectScript : MonoBehaviour {
     public void UpdateSize()
     {
         //親オブジェクトを取得
-        goalButton = this.transform.parent.gameObject;
+        goalButton = transform.parent.gameObject;
         //x軸倍率を取得(適用済みの倍率との比)
         float size = goalButton.transform.localScale.x / appliedSize;
         appliedSize = goalButton.transform.localScale.x;

@@ -233,7 +233,7 @@ public class Scene_Challenge:StateBaseClass {
 	{
 		SingletonCustom<AudioManager>.Instance.BgmStop(AudioManager.BGM_INDEX.MAX_NUM);
 		SetState(new StateMethod(StateCreateStage), true);
-		stageNoDisplay.SetNumber((Scene_Challenge.GetSelectChallengeNo() + 1).ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
+		stageNoDisplay.SetNumber((GetSelectChallengeNo() + 1).ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
 		for (int i = 0; i < mPointDisplay.Length; i++)
 		{
 			mPointDisplay[i].SetNumber(GameSaveData.GetGamePoint().ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
