@@ -15,7 +15,7 @@ public class BallEffector : MonoBehaviour {
 	private float EditModeScale {
 		// Full size when the edit mode type is 0, otherwise three quarters; for example, mode 1
 		// shrinks effects to 0.75 of their scaled size.
-		get { return (int) StageEditDataManager.GetEditModeType () == 0 ? 1f : 0.75f; }
+		get { return StageEditDataManager.GetEditModeType () == StageEditDataManager.EDHIT_MODE.NONE ? 1f : 0.75f; }
 	}
 
 	void Start () {

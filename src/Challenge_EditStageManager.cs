@@ -112,7 +112,7 @@ public class Challenge_EditStageManager : SingletonCustom<Challenge_EditStageMan
                 // Each size grows by itself times (grid cells − counted pieces) × 0.5. For
                 // example, with 48 cells and 40 counted pieces the factor is 4, so a 1×1 collider
                 // becomes 5×5. Fewer counted pieces give larger colliders.
-                mWeightCollider[i].size += mWeightCollider[i].size * (float)((StageEdit_Stage.GRID_HORIZONTAL_NUM * StageEdit_Stage.GRID_VERTICAL_NUM) - mWeightCalcCnt) * 0.5f;
+                mWeightCollider[i].size += mWeightCollider[i].size * ((StageEdit_Stage.GRID_HORIZONTAL_NUM * StageEdit_Stage.GRID_VERTICAL_NUM) - mWeightCalcCnt) * 0.5f;
             }
         }
         

@@ -115,7 +115,7 @@ public class Challenge_Start : StateBaseClass
 
     public float GetDirectionTime()
     {
-        return SCALE_TIME + FADE_DELAY * (float)5 + DELETE_DELAY + DELETE_TIME;
+        return SCALE_TIME + FADE_DELAY * 5 + DELETE_DELAY + DELETE_TIME;
     }
 
 

@@ -232,7 +232,7 @@ public class Scene_Challenge:StateBaseClass {
 	public override void Init()
 	{
 		SingletonCustom<AudioManager>.Instance.BgmStop(AudioManager.BGM_INDEX.MAX_NUM);
-		SetState(new StateMethod(StateCreateStage), true);
+		SetState(StateCreateStage, true);
 		stageNoDisplay.SetNumber((GetSelectChallengeNo() + 1).ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
 		for (int i = 0; i < mPointDisplay.Length; i++)
 		{
@@ -698,7 +698,7 @@ public class Scene_Challenge:StateBaseClass {
 			Tk2dDialogManager tk2dManager = SingletonCustom<Tk2dDialogManager>.Instance;
 
 			//ニューレコードダイアログ生成
-			tk2dManager.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, (GameObject)null, string.Empty);
+			tk2dManager.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, null, string.Empty);
 			SingletonCustom<NiftyNetwork>.Instance.UpdateNowBestTime(m_TimeCountMesh.text);
 			StageEditDataManager.SetEditWorldRecord(m_TimeCountMesh.text);
 			_isNewBestTime = true;
@@ -1220,7 +1220,7 @@ public class Scene_Challenge:StateBaseClass {
 					break;
 			}
 			SingletonCustom<NiftyNetwork>.Instance.HideDialog();
-			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT), (GameObject)null, string.Empty);
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT), null, string.Empty);
 			Debug.Log("通信に失敗しました");
 			return;
 		}
