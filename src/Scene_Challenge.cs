@@ -695,10 +695,9 @@ public class Scene_Challenge:StateBaseClass {
 		{
 			//グローバルニューレコード
 			Debug.Log("現状ベスト策定");
-			Tk2dDialogManager tk2dManager = SingletonCustom<Tk2dDialogManager>.Instance;
 
 			//ニューレコードダイアログ生成
-			tk2dManager.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, null, string.Empty);
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, null, string.Empty);
 			SingletonCustom<NiftyNetwork>.Instance.UpdateNowBestTime(m_TimeCountMesh.text);
 			StageEditDataManager.SetEditWorldRecord(m_TimeCountMesh.text);
 			_isNewBestTime = true;
