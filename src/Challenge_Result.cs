@@ -290,11 +290,11 @@ public class Challenge_Result : MonoBehaviour
 		mClearAnchor.SetActive(true);
 
         //アプリのレビュー
-		if (PlayerPrefs.GetInt ("SAVE_REVIEW_FLG" + 1) == 0) {
-			PlayerPrefs.SetInt ("SAVE_CHALLENGE_REVIEW_COUNT" + 1, PlayerPrefs.GetInt ("SAVE_CHALLENGE_REVIEW_COUNT" + 1) + 1);
+		if (PlayerPrefs.GetInt (Define.SAVE_REVIEW_FLG + Define.REVIEW_VERSION_NO) == 0) {
+			PlayerPrefs.SetInt (Define.SAVE_CHALLENGE_REVIEW_COUNT + Define.REVIEW_VERSION_NO, PlayerPrefs.GetInt (Define.SAVE_CHALLENGE_REVIEW_COUNT + Define.REVIEW_VERSION_NO) + 1);
 			PlayerPrefs.Save ();
-			if (PlayerPrefs.GetInt ("SAVE_CHALLENGE_REVIEW_COUNT" + 1) == 15 ||
-				PlayerPrefs.GetInt ("SAVE_CHALLENGE_REVIEW_COUNT" + 1) % 30 == 0) {
+			if (PlayerPrefs.GetInt (Define.SAVE_CHALLENGE_REVIEW_COUNT + Define.REVIEW_VERSION_NO) == Define.REVIEW_START_INTERVAL ||
+				PlayerPrefs.GetInt (Define.SAVE_CHALLENGE_REVIEW_COUNT + Define.REVIEW_VERSION_NO) % Define.REVIEW_INTERVAL == 0) {
 				ShowReview ();
 			}
 		}
@@ -464,7 +464,7 @@ public class Challenge_Result : MonoBehaviour
 			{
 				//レビューページへ飛ぶ
 				Application.OpenURL(TextData.GetOtherText(TextData.OTHER_TEXT_TYPE.MARKET_URL));
-				PlayerPrefs.SetInt("SAVE_REVIEW_FLG" + 1, 1);
+				PlayerPrefs.SetInt(Define.SAVE_REVIEW_FLG + Define.REVIEW_VERSION_NO, 1);
 				PlayerPrefs.Save();
 			}
 		});
