@@ -232,8 +232,8 @@ public class Scene_Challenge:StateBaseClass {
 	public override void Init()
 	{
 		SingletonCustom<AudioManager>.Instance.BgmStop(AudioManager.BGM_INDEX.MAX_NUM);
-		SetState(new StateMethod(StateCreateStage), true);
-		stageNoDisplay.SetNumber((Scene_Challenge.GetSelectChallengeNo() + 1).ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
+		SetState(StateCreateStage, true);
+		stageNoDisplay.SetNumber((GetSelectChallengeNo() + 1).ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
 		for (int i = 0; i < mPointDisplay.Length; i++)
 		{
 			mPointDisplay[i].SetNumber(GameSaveData.GetGamePoint().ToString(), -1.0f, -1.0f, NumberSpriteManager.FONT_TYPE.MAX);
@@ -695,10 +695,9 @@ public class Scene_Challenge:StateBaseClass {
 		{
 			//グローバルニューレコード
 			Debug.Log("現状ベスト策定");
-			Tk2dDialogManager tk2dManager = SingletonCustom<Tk2dDialogManager>.Instance;
 
 			//ニューレコードダイアログ生成
-			tk2dManager.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, (GameObject)null, string.Empty);
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("Best Time!!" + Environment.NewLine + m_TimeCountMesh.text, null, string.Empty);
 			SingletonCustom<NiftyNetwork>.Instance.UpdateNowBestTime(m_TimeCountMesh.text);
 			StageEditDataManager.SetEditWorldRecord(m_TimeCountMesh.text);
 			_isNewBestTime = true;
@@ -1220,7 +1219,7 @@ public class Scene_Challenge:StateBaseClass {
 					break;
 			}
 			SingletonCustom<NiftyNetwork>.Instance.HideDialog();
-			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT), (GameObject)null, string.Empty);
+			SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(TextData.GetDialogText(TextData.DIALOG_TEXT_TYPE.CONNECTION_TIME_OUT), null, string.Empty);
 			Debug.Log("通信に失敗しました");
 			return;
 		}
