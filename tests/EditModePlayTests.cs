@@ -5,9 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static MainScene;
-using static EditModeTests;
 
-public class EditModePlayTests : EngineTest
+public partial class EditModeTests
 {
 	/// <summary>The part of a piece that plays (inactive until the stage is played), with its gimmick.</summary>
 	static T Play<T>(StageEdit_Obj piece, string name) where T : Component

@@ -6,10 +6,10 @@ using UnityEngine.UI;
 using Xunit;
 using static MainScene;
 
-public class EditModeTests : EngineTest
+public partial class EditModeTests : EngineTest
 {
-	internal const float G = 64;	// StageEdit_Stage.GRID_SIZE
-	internal static readonly Vector3 GRID = new Vector3(-160, 250, 0);	// cell (0,0) of the editor
+	const float G = 64;	// StageEdit_Stage.GRID_SIZE
+	static readonly Vector3 GRID = new Vector3(-160, 250, 0);	// cell (0,0) of the editor
 
 	static T Get<T>(object o, string field)
 	{
@@ -21,19 +21,19 @@ public class EditModeTests : EngineTest
 		throw new System.MissingFieldException(field);
 	}
 
-	internal static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
-	internal static Tk2dDialogManager Dialog => SingletonCustom<Tk2dDialogManager>.Instance;
-	internal static string DialogText => Get<TextMesh>(Dialog, "mMessage").text;
-	internal static string Text(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
+	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
+	static Tk2dDialogManager Dialog => SingletonCustom<Tk2dDialogManager>.Instance;
+	static string DialogText => Get<TextMesh>(Dialog, "mMessage").text;
+	static string Text(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
 
-	internal static void Enter(SceneManager.SCENE_TYPE scene)
+	static void Enter(SceneManager.SCENE_TYPE scene)
 	{
 		Scenes.NextScene(scene);
 		Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg() && Scenes.CheckNowScene(scene)));
 		Host.Tick();
 	}
 
-	internal static void Start()
+	static void Start()
 	{
 		MainScene.Build();
 		Host.Tick();
@@ -50,7 +50,7 @@ public class EditModeTests : EngineTest
 	static Vector3 Cell(int h, int v) => GRID + new Vector3(G * h, -G * v, 0);
 
 	/// <summary>A piece prefab: the hit area on the root, a body that turns, the overlap frame, play objects.</summary>
-	internal static StageEdit_Obj Piece(string name, Vector2 size, Vector2 expand, params GameObject[] play)
+	static StageEdit_Obj Piece(string name, Vector2 size, Vector2 expand, params GameObject[] play)
 	{
 		var root = Host.Asset(name);
 		var hit = root.AddComponent<BoxCollider2D>();
@@ -78,7 +78,7 @@ public class EditModeTests : EngineTest
 		Piece("Block", Vector2.one, Vector2.zero),
 	};
 
-	internal static StageEdit_ObjList ObjList(Transform parent, StageEdit_Obj[] edit, StageEdit_Obj[] play = null)
+	static StageEdit_ObjList ObjList(Transform parent, StageEdit_Obj[] edit, StageEdit_Obj[] play = null)
 	{
 		var list = Add<StageEdit_ObjList>(parent, "ObjList");
 		Set(list, "mEditStageObjPref", edit);
@@ -118,12 +118,12 @@ public class EditModeTests : EngineTest
 	static Vector3 Palette(int i) => new Vector3(-200 + 80 * i, -450, 0);
 
 	static StageEdit_Stage Editor => Object.FindObjectOfType<StageEdit_Stage>();
-	internal static void Close() { Dialog.ClickButton(0); Host.Run(0.1f); }
-	internal static void Click(string message) { Editor.SendMessage(message); Host.Tick(); }
-	internal static StageEdit_Obj[] Placed => Editor.transform.Find("Grid").GetComponentsInChildren<StageEdit_Obj>();
+	static void Close() { Dialog.ClickButton(0); Host.Run(0.1f); }
+	static void Click(string message) { Editor.SendMessage(message); Host.Tick(); }
+	static StageEdit_Obj[] Placed => Editor.transform.Find("Grid").GetComponentsInChildren<StageEdit_Obj>();
 
 	// drag piece _no out of the palette onto a cell
-	internal static void Slide(int no, int h, int v)
+	static void Slide(int no, int h, int v)
 	{
 		Touch(Palette(no));
 		Touch(Cell(h, v));
@@ -138,7 +138,7 @@ public class EditModeTests : EngineTest
 		Release();
 	}
 
-	internal static void OpenEditor(int slot, string stageText = null)
+	static void OpenEditor(int slot, string stageText = null)
 	{
 		Start();
 		RegisterEditor();
@@ -261,13 +261,13 @@ public class EditModeTests : EngineTest
 		Host.Register("Scene_EditSelect", root);
 	}
 
-	internal static NiftyNetwork Net => SingletonCustom<NiftyNetwork>.Instance;
-	internal static void WaitServer() { Assert.True(Host.RunUntil(() => !Net.GetAccessFlg())); Host.Tick(); }
+	static NiftyNetwork Net => SingletonCustom<NiftyNetwork>.Instance;
+	static void WaitServer() { Assert.True(Host.RunUntil(() => !Net.GetAccessFlg())); Host.Tick(); }
 	static EditSelect_Stage[] Slots => Object.FindObjectsOfType<EditSelect_Stage>().OrderBy(s => s.name).ToArray();
 	static string Count(int n) => n + TextData.GetGameText(TextData.GAME_TEXT_TYPE.COUNT);
 
 	// uploads slot _no of my stages as the test play does, then sets its play record on the server
-	internal static string Upload(int no, string name, string stage, long playNum, long clearNum, long recommend)
+	static string Upload(int no, string name, string stage, long playNum, long clearNum, long recommend)
 	{
 		Net.myStageData.stageList[no].stageData = stage;
 		Net.myStageData.stageList[no].stageName = name;
@@ -369,7 +369,7 @@ public class EditModeTests : EngineTest
 	}
 
 	/// <summary>The upload pop-ups (name edit, complete) as the challenge scene holds them.</summary>
-	internal static UploadDialogManager UploadDialog(Transform parent)
+	static UploadDialogManager UploadDialog(Transform parent)
 	{
 		var upload = Add<UploadDialogManager>(parent, "UploadDialog");
 		var t = upload.transform;

@@ -2,9 +2,8 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static ShopAndSideScreensTests;
 
-public class TitleTests : EngineTest
+public partial class TitleAndSideScreensTests
 {
 	// the title as its prefab holds it (with the shop), and the stages it shows
 	static void RegisterTitle()

@@ -1,4 +1,4 @@
-// The title's side screens, quit dialog, shop and billing, codes, daily check, screenshot.
+// The title's side screens: quit dialog, shop and billing, codes, daily check, screenshot.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,13 +8,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ShopAndSideScreensTests : EngineTest
+public partial class TitleAndSideScreensTests : EngineTest
 {
 	const string NONAD = "nonad";
 	const string POINT = "point.1000";
 
-	internal static void Set(object target, string field, object value) => MainScene.Set(target, field, value);
-	internal static T[] Many<T>(Func<int, T> make, int n) => Enumerable.Range(0, n).Select(make).ToArray();
+	static void Set(object target, string field, object value) => MainScene.Set(target, field, value);
+	static T[] Many<T>(Func<int, T> make, int n) => Enumerable.Range(0, n).Select(make).ToArray();
 
 	// the billing manager as the scene holds it: a no-ads product and a consumable points product
 	static SatIABManager Billing()
@@ -64,9 +64,9 @@ public class ShopAndSideScreensTests : EngineTest
 	static string Says(TextData.DIALOG_TEXT_TYPE type) => TextData.GetDialogText(type);
 	static void CloseDialog() { Dialogs.ClickButton(0); Host.Tick(); }
 	static bool Connecting => GameObject.Find("Scene_Main/NiftyNetwork/AccessDialog") != null;
-	internal static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
-	internal static void WaitFade() { Host.Tick(); Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg())); }
-	internal static T Field<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+	static SceneManager Scenes => SingletonCustom<SceneManager>.Instance;
+	static void WaitFade() { Host.Tick(); Assert.True(Host.RunUntil(() => !Scenes.GetFadeFlg())); }
+	static T Field<T>(object target, string field) => (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 
 	[Fact]
 	public void Job28_QuitDialog()
@@ -101,7 +101,7 @@ public class ShopAndSideScreensTests : EngineTest
 	}
 
 	// the shop as the title holds it
-	internal static ShopManager Shop(Transform parent = null)
+	static ShopManager Shop(Transform parent = null)
 	{
 		var root = new GameObject("Shop");
 		root.transform.parent = parent;
